@@ -1,0 +1,47 @@
+using System;
+using System.Linq;
+using System.Text;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+using System.Windows.Media.Animation;
+using TALRANIA.Net.Data;
+using System.Net.NetworkInformation;
+using System.Security.Cryptography;
+
+namespace TALRANIA.Net.Wpf
+{
+    /// <summary>
+    /// Interaction logic for ForgetPIN.xaml
+    /// </summary>
+    public partial class ForgetPIN : Window
+    {
+        public ForgetPIN()
+        {
+            InitializeComponent();
+        }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            long pintimestamp = ConvertToTimestamp();
+            string uid = App.DSetTALRANIA.LoginData.UserId;
+            SHA1 sha1 = SHA1.Create();
+            byte[] shavalue = System.Text.Encoding.UTF8.GetBytes(uid + "<PIN_HASH_SALT>" + pintimestamp.ToString());
+            byte[] bright = sha1.ComputeHash(shavalue);
+            StringBuilder sb = new StringBuilder();
+            for (int i = 0; i < bright.Length; i++)
+            {
+                sb.Append(bright[i].ToString("x"));
+            }
+            wbView.Navigate("https://portal.example/hint/ForgetPIN.aspx?uid=" + uid + "&ep=" + pintimestamp.ToString() + "&dg=" + sb.ToString());
+        }
+
+        private long ConvertToTimestamp()
+        {
+            var startDate = new DateTime(1970, 1, 1, 0, 0, 0);
+            DateTime dt = DateTime.Now;
+
+            return (long)(dt - startDate).TotalSeconds;
+        }
+    }
+}
