@@ -1,0 +1,112 @@
+using System;
+using System.Diagnostics;
+using System.Threading;
+using BrokerServer;
+using TALRANIA.Net.Communication;
+using TALRANIA.Net.Data;
+using TALRANIA.ProtocolFraming.MIFrame;
+using TALRANIA.ProtocolFraming.RemoteTrading;
+using TALRANIA.SecureMultiSocket;
+
+namespace TALRANIA.Tests
+{
+    /// <summary>
+    /// The client objects wired the way App.loadStaticObjects wires them (one socket, an S21DSet
+    /// that is the DataQueue of all three communicators), connected to a stand-in server on a free
+    /// loopback port. Pump drains the queues the way App's timer does.
+    /// </summary>
+    public sealed class ClientHarness : IDisposable
+    {
+        public readonly StandInServer Server = new StandInServer();
+        public readonly int Port;
+        public readonly SecureClientSocket AllComm;
+        public readonly S21DSet DSet;
+        public readonly RTCommunication RTradeComm;
+        public readonly MICommunication MInfoComm;
+        public readonly IqpCommunication IqpInfoComm;
+        public int ConnectedCount;
+
+        public ClientHarness()
+        {
+            Port = Server.Start(0);
+            AllComm = new SecureClientSocket(DateTime.Now.ToBinary(), false, false);
+            AllComm.OnConnected += (s, e) => Interlocked.Increment(ref ConnectedCount);
+            AllComm.AddSocket();
+            DSet = new S21DSet { ClientSocket = AllComm };
+            RTradeComm = new RTCommunication();
+            RTradeComm.Initialize(AllComm);
+            RTradeComm.DataQueue = DSet;
+            MInfoComm = new MICommunication();
+            MInfoComm.Initialize(AllComm);
+            MInfoComm.DataQueue = DSet;
+            IqpInfoComm = new IqpCommunication();
+            IqpInfoComm.Initialize(AllComm);
+            IqpInfoComm.DataQueue = DSet;
+            Connect();
+        }
+
+        public void Connect()
+        {
+            int before = ConnectedCount;
+            AllComm.Connect("127.0.0.1", Port);
+            Assert(() => ConnectedCount > before && AllComm.Connected, "connect");
+        }
+
+        /// <summary>Drains every queue, as App's timer does in eStRun, until done() holds.</summary>
+        public void Pump(Func<bool> done, string what = "the awaited event")
+        {
+            var watch = Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < 5000)
+            {
+                DSet.ProcessQueueQuote();
+                DSet.ProcessQueueBestQuoteOrderBook();
+                DSet.ProcessQueueTop20();
+                DSet.ProcessQueueTrade();
+                DSet.ProcessCommandRT();
+                DSet.ProcessCommandMI();
+                if (done())
+                    return;
+                Thread.Sleep(10);
+            }
+            throw new TimeoutException("Timed out waiting for " + what);
+        }
+
+        private static void Assert(Func<bool> done, string what)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!done())
+            {
+                if (watch.ElapsedMilliseconds > 5000)
+                    throw new TimeoutException("Timed out waiting for " + what);
+                Thread.Sleep(10);
+            }
+        }
+
+        /// <summary>Logs on as App.Relogin does (RT, then MI) and waits for the RT answer.</summary>
+        public void LogOn(string user = "USER1", string password = "secret")
+        {
+            bool done = false;
+            EventHandler<RTLogOnEventArgs> handler = (s, e) => done = true;
+            DSet.OnLoginData += handler;
+            DSet.LoginData.UserId = user;
+            DSet.LoginData.Password = password;
+            DSet.LoginData.TerminalId = "127.0.0.1|TESTPC^";
+            AllComm.SendDataRT(new RemoteTradingFraming().CreateFrame(new RTLogOnData
+            {
+                UserId = user, Password = password, TerminalId = DSet.LoginData.TerminalId, TradingChannel = "1", Version = "1.0.0.0"
+            }));
+            AllComm.SendDataMI(new MIFraming().CreateFrame(new MIDataLogOn { UserId = user, TerminalId = DSet.LoginData.TerminalId }));
+            Pump(() => done, "OnLoginData");
+            DSet.OnLoginData -= handler;
+        }
+
+        public void Dispose()
+        {
+            IqpInfoComm.Dispose();
+            MInfoComm.Dispose();
+            RTradeComm.Dispose();
+            AllComm.Dispose();
+            Server.Dispose();
+        }
+    }
+}

@@ -1,0 +1,96 @@
+using System.Collections.Generic;
+using TALRANIA.Net.Data;
+using TALRANIA.ProtocolFraming.RemoteTrading;
+using Xunit;
+
+namespace TALRANIA.Tests
+{
+    public class ConnectionTests
+    {
+        [Fact]
+        public void LogOnIsAcceptedAndRaisesOnLoginData()
+        {
+            using var client = new ClientHarness();
+            RTLogOnEventArgs accepted = null;
+            client.DSet.OnLoginData += (s, e) => accepted = e;
+
+            client.LogOn("USER1", "secret");
+
+            Assert.Equal("USER1", accepted.Data.UserId);
+        }
+
+        [Fact]
+        public void EmptyPasswordIsDeniedWithItsReason()
+        {
+            using var client = new ClientHarness();
+            RTLogOnDeniedEventArgs denied = null;
+            bool accepted = false;
+            client.DSet.OnLoginDenied += (s, e) => denied = e;
+            client.DSet.OnLoginData += (s, e) => accepted = true;
+
+            client.AllComm.SendDataRT(new RemoteTradingFraming().CreateFrame(new RTLogOnData { UserId = "USER1", Password = "", TradingChannel = "1" }));
+            client.Pump(() => denied != null, "OnLoginDenied");
+
+            Assert.False(accepted);
+            Assert.False(string.IsNullOrEmpty(denied.Data.Reason));
+        }
+
+        [Fact]
+        public void PinIsAcceptedForTheUserAndAnEmptyPinIsDenied()
+        {
+            using var client = new ClientHarness();
+            client.LogOn();
+            RTLogOnPinEventArgs accepted = null;
+            RTLogOnPinDeniedEventArgs denied = null;
+            client.DSet.OnLogPinAccepted += (s, e) => accepted = e;
+            client.DSet.OnLogPinDenied += (s, e) => denied = e;
+            var framing = new RemoteTradingFraming();
+
+            // As MainWindow.btnPINOK_Click sends it.
+            client.AllComm.SendDataRT(framing.CreateFrame(new RTLogOnPin { UserId = client.DSet.LoginData.UserId, PIN = "" }));
+            client.Pump(() => denied != null, "OnLogPinDenied");
+            client.AllComm.SendDataRT(framing.CreateFrame(new RTLogOnPin { UserId = client.DSet.LoginData.UserId, PIN = "123456" }));
+            client.Pump(() => accepted != null, "OnLogPinAccepted");
+
+            Assert.Equal("USER1", denied.Data.UserId);
+            Assert.Equal("USER1", accepted.Data.UserId);
+        }
+
+        [Fact]
+        public void RequestBeforeLogOnIsAnsweredNotLoggedOnAndChecksAreAnsweredOnBothChannels()
+        {
+            using var client = new ClientHarness();
+            var messages = new List<string>();
+            int checks = 0;
+            client.DSet.OnMessage += (s, e) => messages.Add(e.Message);
+            client.DSet.OnCheckConnectStatusData += (s, e) => checks++;
+
+            client.RTradeComm.RequestAllClient("USER1");
+            client.DSet.SendRTCheckConnectData();
+            client.DSet.SendMICheckConnect();
+            client.Pump(() => messages.Count > 0 && checks == 2, "the message and both checks");
+
+            Assert.Equal("You are not logged on to this server.", Assert.Single(messages));
+        }
+
+        [Fact]
+        public void ReconnectRaisesOnConnectedAgainAndResendsTheInterests()
+        {
+            using var client = new ClientHarness();
+            client.IqpInfoComm.InterestingOnQuote("BBCA");
+            client.Pump(() => client.DSet.Quote.FindByCode("BBCA") != null, "the first BBCA quote");
+            client.DSet.Quote.Clear();
+
+            client.AllComm.Disconnect();
+            Assert.False(client.AllComm.Connected);
+            client.Connect();
+            Assert.Equal(2, client.ConnectedCount);
+
+            var changed = new List<string>();
+            client.DSet.OnQuoteDataChanged += (s, e) => changed.AddRange(e.CodeList);
+            client.IqpInfoComm.ResendAllInterestingInfo();
+            client.Pump(() => changed.Contains("BBCA"), "BBCA quote after the reconnect");
+            Assert.True(client.DSet.Quote.FindByCode("BBCA").BestOffer > 0);
+        }
+    }
+}
