@@ -100,6 +100,49 @@ namespace TALRANIA.Tests
             DSet.OnLoginData -= handler;
         }
 
+        /// <summary>Downloads the stock list and the user's clients, as Login and PortfolioLoader do.</summary>
+        public void LoadStocksAndClients()
+        {
+            bool clients = false;
+            DSet.OnAllClientLastData += (s, e) => clients = true;
+            RTradeComm.RequestAllStock(-10, DSet.ProgressSendStock.ToString(), "300");
+            RTradeComm.RequestAllClient(DSet.LoginData.UserId);
+            Pump(() => clients && DSet.TotalSendStock > 0 && DSet.ProgressSendStock == DSet.TotalSendStock, "stocks and clients");
+        }
+
+        private static int _clientOrderId = 1000;
+
+        /// <summary>
+        /// Sends a regular-board day order the way App.SendOrder does: the frame first, then
+        /// AddDataOrder. Price and lots go out as "N0" text.
+        /// </summary>
+        public RTOrderSaveDataRequest SendOrder(string clientId, string buySell, string stockId, double price, double lots)
+        {
+            var client = DSet.Client.FindByClientID(clientId);
+            var rt = new RTOrderSaveDataRequest
+            {
+                OrderId = "0", ClientOrderId = (Interlocked.Increment(ref _clientOrderId)).ToString(), MarketOrderId = "0",
+                OrderDate = DateTime.Now.Date.ToString("MM/dd/yy"), MarketId = "BEJ", BoardId = "RG", BrokerId = "",
+                BuySell = buySell, OrderType = "LO", OrderExpire = "0", ExpireTime = DateTime.Now.ToString("yyyy-MM-dd"),
+                StockId = stockId, StockType = "RG", StockOptionId = "", Scriptless = "1",
+                LotInShare = DSet.getLotSize(stockId).ToString(), Advertisement = "0", ClientId = clientId,
+                InvestorType = client.Nationality, CurrencyId = "IDR", CounterpartInvestorType = client.Nationality,
+                OrderPrice = price.ToString("N0", System.Globalization.CultureInfo.InvariantCulture),
+                OrderLot = lots.ToString("N0", System.Globalization.CultureInfo.InvariantCulture),
+                BasketOrder = "0", BasketSendTime = "00:00:00", OrderStatus = "o", TradeLimit = "0", StockBalance = "0",
+                OverLimit = "0", Short = "0", ClientOfficeId = client.OfficeID, SalesId = client.SalesPersonID,
+                DealerId = client.DealerID, ControllerId = client.ControllerID, DoneVolume = "0",
+                EntryTime = DateTime.Now.ToString("HH:mm:ss"), EntryBy = DSet.LoginData.UserId,
+                EntryTerminal = DSet.LoginData.TerminalId, SaveStatus = "O", UserId = DSet.LoginData.UserId,
+                NewClientId = clientId, NewInvestorType = client.Nationality, NewTradeLimit = "0", NewOverLimit = "0",
+                Liquidity = "0", CurrentRatio = "0", Counter = "0", TotalCounterSplit = "0", OldLot = lots.ToString(),
+                PrevOrderId = "0", ComplianceID = client.ComplianceID
+            };
+            AllComm.SendDataRT(new RemoteTradingFraming().CreateFrame(rt));
+            DSet.AddDataOrder(rt);
+            return rt;
+        }
+
         public void Dispose()
         {
             IqpInfoComm.Dispose();
