@@ -430,27 +430,27 @@ namespace BrokerServer
         /// A top-20 ranking: F frequency, V volume, A value, G gainers and L losers by percent
         /// change, B brokers by the value they traded in this run. Null for another type.
         /// </summary>
-        public Top20FrameData Top20(char type)
+        public Top20FrameData Top20(EnumTop20Type type)
         {
             List<KeyValuePair<string, string>> rows;
             switch (type)
             {
-                case 'F':
+                case EnumTop20Type.Top20FrequecyRG:
                     rows = Rank(_seed.Stocks, s => s.Frequency, v => Num.Text(v));
                     break;
-                case 'V':
+                case EnumTop20Type.Top20VolumeRG:
                     rows = Rank(_seed.Stocks, s => s.Volume, v => Num.Text(v));
                     break;
-                case 'A':
+                case EnumTop20Type.Top20ValueRG:
                     rows = Rank(_seed.Stocks, s => s.Value, v => Num.Text(v));
                     break;
-                case 'G':
+                case EnumTop20Type.Top20GainerRG:
                     rows = Rank(_seed.Stocks.Where(s => Change(s) > 0), Change, v => Num.Pct(v));
                     break;
-                case 'L':
+                case EnumTop20Type.Top20LoserRG:
                     rows = Rank(_seed.Stocks.Where(s => Change(s) < 0), s => -Change(s), v => Num.Pct(-v));
                     break;
-                case 'B':
+                case EnumTop20Type.Top20BrokerRG:
                     rows = BrokerValues().OrderByDescending(p => p.Value)
                         .Select(p => new KeyValuePair<string, string>(p.Key, Num.Text(p.Value))).ToList();
                     break;
@@ -459,7 +459,7 @@ namespace BrokerServer
             }
 
             var frame = new Top20FrameData();
-            frame.Top20Type = type.ToString();
+            frame.Top20Type = ((char)type).ToString();
             frame.Top20Status = "0";
             string[] tops = new string[20];
             for (int i = 0; i < tops.Length; i++)

@@ -135,7 +135,7 @@ namespace BrokerServer
             Handle(() =>
             {
                 Log("IQP Top20 type=" + type);
-                Top20FrameData top = Market.Top20(type);
+                Top20FrameData top = Market.Top20(e.RequestType.Top20Type);
                 if (top == null)
                     Log("IQP no top-20 ranking of type " + type);
                 else

@@ -175,5 +175,56 @@ namespace TALRANIA.Tests
             Assert.Equal(2, bbca.Length);
             Assert.Equal(400, bbca.Single(o => o.OrderStatus == "O").OutstandingVolume);
         }
+    
+        [Fact]
+        public void LogOnFollowUpsFillRightsBoardsBrokersTickSizesAndBrokerSettings()
+        {
+            using var client = new ClientHarness();
+            int userEvents = 0, interfaceEvents = 0;
+            client.DSet.OnRTInitUserData += (s, e) => userEvents++;
+            client.DSet.OnRTInitBrokerInterface += (s, e) => interfaceEvents++;
+            client.LogOn();
+
+            // As App.AllComm_OnConnected and login.xaml.cs's OnLoginData ask for them.
+            client.RTradeComm.RequestAllBoard();
+            client.RTradeComm.RequestPriceFraksiData();
+            client.RTradeComm.RequestAllBroker(0);
+            client.RTradeComm.RequestInitBrokerInterface();
+            client.Pump(() => userEvents == 1 && interfaceEvents == 1 && client.DSet.Broker.Count > 0
+                && client.DSet.PriceFraksi.Count > 0 && client.DSet.Board.Count == 3, "the follow-up replies");
+
+            var rights = (S21DSet.RTUserRow[])client.DSet.RTUser.Select("UserID Like '%USER1%'");
+            Assert.Equal("1", rights.Single().OrderEntryBuy);
+            Assert.Equal("50000", client.DSet.InitBrokerInterfaceData.DefaultMaxOrderLot);
+            // App.FloorPriceFraksi walks the bands backwards, so Select must return them ascending.
+            var bands = (S21DSet.PriceFraksiRow[])client.DSet.PriceFraksi.Select("PriceFrom >= 0");
+            Assert.Equal(bands.OrderBy(b => b.PriceFrom).Select(b => b.PriceFrom), bands.Select(b => b.PriceFrom));
+            Assert.Equal(new[] { "NG", "RG", "TN" }, client.DSet.Board.Select(b => b.BoardID).OrderBy(b => b));
+
+            client.DSet.ClearClientData();
+            Assert.Equal(0, client.DSet.RTUser.Count);
+            Assert.Equal(3, client.DSet.Board.Count);
+        }
+
+        [Fact]
+        public void CurrentAndPotentialRatiosComeBackForTheClient()
+        {
+            using var client = new ClientHarness();
+            client.LogOn();
+            CurrentRatioEventArgs current = null, potential = null;
+            client.DSet.OnCurrentRatio += (s, e) => current = e;
+            client.DSet.OnPotentialRatio += (s, e) => potential = e;
+
+            // As App.RequestCurrentRatio and RequestPotentialRatio send them.
+            var framing = new RemoteTradingFraming();
+            client.RTradeComm.ClientSocket.SendDataRT(framing.CreateFrame(new RTCurrentRatioRequest { ClientID = "C002" }));
+            client.RTradeComm.ClientSocket.SendDataRT(framing.CreateFrame(new RTPotentialRatioRequest { ClientID = "C002", Withdraw = "80000000", Liquidity = "0" }));
+            client.Pump(() => current != null && potential != null, "both ratios");
+
+            Assert.Equal("C002", current.ClientID);
+            Assert.Equal("C002", potential.ClientID);
+            // Withdrawing the whole deposit can only raise the ratio.
+            Assert.True(client.DSet.doubletryparse(potential.ClientRatio) > client.DSet.doubletryparse(current.ClientRatio));
+        }
     }
 }

@@ -66,10 +66,16 @@ namespace TALRANIA.ProtocolFraming.IqpFraming
     }
 
     /// <summary>
-    /// Top-20 list types. The value is the character that a request frame carries.
+    /// Top-20 list types of the regular board. The value is the character that a request frame
+    /// carries.
     /// </summary>
     public enum EnumTop20Type
     {
-        Top20FrequecyRG = 'F'
+        Top20FrequecyRG = 'F',
+        Top20VolumeRG = 'V',
+        Top20ValueRG = 'A',
+        Top20GainerRG = 'G',
+        Top20LoserRG = 'L',
+        Top20BrokerRG = 'B'
     }
 }
