@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using TALRANIA.WPF.Form;
 using TALRANIA.Net.Data;
 using System.IO;
 using TALRANIA.Net.Util;
