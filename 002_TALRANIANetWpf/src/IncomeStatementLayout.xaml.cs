@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+
+namespace TALRANIA.Net.Wpf
+{
+    /// <summary>
+    /// The income statement page as a WS06 panel (WS06.OpenIncomeStatement).
+    /// </summary>
+    public partial class IncomeStatementLayout : UserControl
+    {
+        public IncomeStatementLayout()
+        {
+            InitializeComponent();
+            wbView.IncomeStatement();
+        }
+    }
+}
