@@ -1,0 +1,16 @@
+using System.Windows;
+
+namespace TALRANIA.Net.Wpf
+{
+    /// <summary>
+    /// The Corporate Action - Split window. The source names this screen but holds nothing of what
+    /// it shows and no request for its data, so it is a titled empty window.
+    /// </summary>
+    public partial class MI_CA_Split : Window
+    {
+        public MI_CA_Split()
+        {
+            InitializeComponent();
+        }
+    }
+}

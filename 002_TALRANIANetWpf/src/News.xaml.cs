@@ -1,0 +1,16 @@
+using System.Windows;
+
+namespace TALRANIA.Net.Wpf
+{
+    /// <summary>
+    /// The News window. The source names this screen but holds nothing of what it shows and no
+    /// request for its data, so it is a titled empty window.
+    /// </summary>
+    public partial class News : Window
+    {
+        public News()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows;
+
+namespace TALRANIA.Net.Wpf
+{
+    /// <summary>
+    /// The Amend window, a placeholder: the screen is written in a later issue, so for now it is a
+    /// titled empty window.
+    /// </summary>
+    public partial class OrderAmend : Window
+    {
+        public OrderAmend()
+        {
+            InitializeComponent();
+        }
+    }
+}
