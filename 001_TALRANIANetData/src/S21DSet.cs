@@ -213,7 +213,7 @@ namespace TALRANIA.Net.Data
 
         private void HandleListEnd(RTListEnd end)
         {
-            switch (int.Parse(end.ListType))
+            switch ((int)doubletryparse(end.ListType))
             {
                 case RTProtocol.StockData:
                     TotalSendStock = (int)doubletryparse(end.Total);

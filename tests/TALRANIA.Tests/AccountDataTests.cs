@@ -33,6 +33,17 @@ namespace TALRANIA.Tests
             var noted = client.DSet.Stock.First(r => r.Notifikasi != "");
             Assert.Equal(Remarks2.GetNotasiKhususRemark(noted.Notifikasi).Replace('|', ' ').Trim(), noted.NotifikasiDetail);
             Assert.Equal("", bbca.Notifikasi);
+
+            // The login window caches the list (Stock.WriteXml) and the next start reads it back
+            // (StockLoader.LoadStockLocal).
+            string file = System.IO.Path.GetTempFileName();
+            client.DSet.Stock.WriteXml(file);
+            var cached = new S21DSet();
+            cached.Stock.ReadXml(file);
+            System.IO.File.Delete(file);
+            Assert.Equal(client.DSet.Stock.Count, cached.Stock.Count);
+            Assert.Equal(100, cached.Stock.FindByStockID("BBCA").LotSize);
+            Assert.Equal(bbca.VersionRevision, cached.Stock.FindByStockID("BBCA").VersionRevision);
         }
 
         [Fact]
