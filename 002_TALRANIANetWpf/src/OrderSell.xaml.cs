@@ -1,16 +1,31 @@
+using System.Linq;
 using System.Windows;
+using System.Windows.Input;
 
 namespace TALRANIA.Net.Wpf
 {
     /// <summary>
-    /// The Sell window, a placeholder: the screen is written in a later issue, so for now it is a
-    /// titled empty window.
+    /// The Sell window (menu Order > Sell, F4, the Sell button), named "LoginOrder" by
+    /// MainWindow. The order entry is OrderEntryLayout, which closes this window once the order
+    /// is sent.
     /// </summary>
     public partial class OrderSell : Window
     {
         public OrderSell()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Keys the order entry leaves unhandled go to the main window, as in OrderWithdraw (Esc
+        /// closes this window there). The login window is created first, so Application.MainWindow
+        /// need not be the main window; it is looked up among the open windows.
+        /// </summary>
+        private void Window_KeyDown(object sender, KeyEventArgs e)
+        {
+            MainWindow main = Application.Current.Windows.OfType<MainWindow>().FirstOrDefault();
+            if (main != null)
+                main.Window_KeyDown(sender, e);
         }
     }
 }
