@@ -1,6 +1,10 @@
 using System;
+using System.Collections.ObjectModel;
 using System.Data;
 using System.Text;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
 using TALRANIA.Net.Data;
 using TALRANIA.ProtocolFraming.IqpFraming;
 
@@ -176,6 +180,172 @@ namespace TALRANIA.Net.Wpf
                 Change = change.ToString("N0"),
                 PriceColor = MarketScreens.ChangeColor(change)
             };
+        }
+    }
+
+    /// <summary>The live trades of a time-and-trade grid, newest first.</summary>
+    internal sealed class TradeItems : ObservableCollection<TradeItem>
+    {
+        // The oldest trades are dropped past this many rows, so a busy stock does not grow the list for ever.
+        private const int MaxRows = 1000;
+
+        /// <summary>A batch is oldest first, so each trade goes on top of the one before it.</summary>
+        public void AddNewest(TradeFrameData frame, double lotSize)
+        {
+            Insert(0, TradeItem.From(frame, lotSize));
+        }
+
+        /// <summary>Called once a batch is in: drops the oldest rows past MaxRows.</summary>
+        public void DropOldest()
+        {
+            while (Count > MaxRows)
+                RemoveAt(Count - 1);
+        }
+    }
+
+    /// <summary>
+    /// The base of the one-stock trade screens (Time_n_TradeLayout, TradeDoneLayout,
+    /// StockBrokerSumLayout, Time_n_TradeByPriceLayout; the root element of their XAML): the stock
+    /// combo and the live-trade subscription, with the handlers their XAML names. Each screen
+    /// hands over its combo and name text block after InitializeComponent and overrides what a
+    /// new code resets, what it does with one trade of the code and, if anything, what it does
+    /// once a batch is in. The feed sends no earlier trades, so what a screen collects starts
+    /// when the stock is chosen. Public, as the generated control classes are.
+    /// </summary>
+    public class StockTradeLayout : UserControl
+    {
+        private ComboBox cboStock;
+        private TextBlock tbStockName;
+        private bool listening;
+        private bool settingCombo;
+
+        protected void SetUp(ComboBox cboStock, TextBlock tbStockName)
+        {
+            this.cboStock = cboStock;
+            this.tbStockName = tbStockName;
+        }
+
+        /// <summary>The feed code shown; "" until a stock is chosen.</summary>
+        protected string Code { get; private set; } = "";
+
+        /// <summary>Forgets what was collected for the previous code.</summary>
+        protected virtual void Reset() { }
+
+        /// <summary>One trade frame of the code, with the code's lot size (0 when unknown).</summary>
+        protected virtual void OneTrade(TradeFrameData frame, double lotSize) { }
+
+        /// <summary>Called after every batch of trades.</summary>
+        protected virtual void BatchDone() { }
+
+        /// <summary>
+        /// Shows a stock. ComboLayout passes its code with the board already added ("ABCD-RTN"
+        /// for a rights code) and calls again on every selection change that reaches its tabs,
+        /// so the same code keeps what was already collected.
+        /// </summary>
+        protected void SelectStock(string stock)
+        {
+            stock = MarketScreens.FeedCode(stock);
+            if (stock == Code) return;
+            ShowCode(stock);
+        }
+
+        /// <summary>
+        /// Makes a feed code the one shown, even when it already is: what was collected is reset
+        /// and the combo and the name show the code.
+        /// </summary>
+        protected void ShowCode(string code)
+        {
+            Code = code;
+            Reset();
+
+            settingCombo = true;
+            cboStock.Text = code;
+            settingCombo = false;
+            S21DSet.StockRow row = App.DSetTALRANIA?.Stock.FindByStockID(code);
+            tbStockName.Text = row != null ? row.StockName : "";
+        }
+
+        /// <summary>Fills the combo from Stock once and listens to the live trades.</summary>
+        protected void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (listening || App.DSetTALRANIA == null) return;
+            listening = true;
+            if (cboStock.ItemsSource == null)
+            {
+                settingCombo = true;
+                cboStock.ItemsSource = App.DSetTALRANIA.Stock;
+                cboStock.DisplayMemberPath = "StockID";
+                cboStock.Text = Code;
+                settingCombo = false;
+            }
+            App.DSetTALRANIA.OnOneDataLiveTrade += DSetTALRANIA_OnOneDataLiveTrade;
+            App.InterestingLivetrade();
+        }
+
+        protected void UserControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            // A tab switch in ComboLayout unloads the control too; what was collected stays.
+            if (!listening) return;
+            listening = false;
+            App.DeinterestingLivetrade();
+            App.DSetTALRANIA.OnOneDataLiveTrade -= DSetTALRANIA_OnOneDataLiveTrade;
+        }
+
+        private void DSetTALRANIA_OnOneDataLiveTrade(object sender, S21DSet.LiveTradeEventArgs e)
+        {
+            if (e == null || Code == "") return;
+            double lotSize = MarketScreens.LotSize(Code);
+            for (int i = 0; i < e.FrameCount; i++)
+            {
+                if (MarketScreens.IsCode(e.FrameData[i], Code))
+                    OneTrade(e.FrameData[i], lotSize);
+            }
+            BatchDone();
+        }
+
+        /// <summary>A stock picked from the combo's list is shown.</summary>
+        protected void cboStock_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            // Kept from bubbling up to a host's own selection handlers.
+            e.Handled = true;
+            if (settingCombo) return;
+            if (cboStock.SelectedItem is DataRowView view)
+                SelectStock((string)view["StockID"]);
+        }
+
+        /// <summary>Return in the combo shows the typed stock.</summary>
+        protected void cboStock_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Return)
+                SelectStock(cboStock.Text);
+        }
+    }
+
+    /// <summary>
+    /// A StockTradeLayout with its own stock panel, which ComboLayout hides and drives through
+    /// GetData (Time_n_TradeLayout, TradeDoneLayout, StockBrokerSumLayout; the root element of
+    /// their XAML).
+    /// </summary>
+    public class StockComboLayout : StockTradeLayout
+    {
+        private Panel pnlStock;
+
+        protected void SetUp(Panel pnlStock, ComboBox cboStock, TextBlock tbStockName)
+        {
+            this.pnlStock = pnlStock;
+            SetUp(cboStock, tbStockName);
+        }
+
+        /// <summary>Shows a stock; the same code keeps what was already collected (SelectStock).</summary>
+        public void GetData(string stock)
+        {
+            SelectStock(stock);
+        }
+
+        /// <summary>ComboLayout shows the stock itself, so the control's own combo is hidden there.</summary>
+        public void HideComboBox()
+        {
+            pnlStock.Visibility = Visibility.Collapsed;
         }
     }
 }

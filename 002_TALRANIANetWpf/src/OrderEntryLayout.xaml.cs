@@ -304,62 +304,10 @@ namespace TALRANIA.Net.Wpf
             string header = IsBuy ? "Buy" : "Sell";
             double price = App.doubletryparse(txtPrice.Text);
             double lot = App.doubletryparse(txtLot.Text);
-            if (lot <= 0 || price <= 0 || lot != Math.Floor(lot))
-            {
-                ShowMessage(header, "Enty Not Valid!!!");
-                return false;
-            }
-
-            S21DSet.StockRow stock = App.DSetTALRANIA.Stock.FindByStockID(lastStockID);
-            if (stock == null)
-            {
-                ShowMessage(header, "Security Not Valid!!!");
-                return false;
-            }
-            if (App.CekSuspendStock(stock.SuspendBuy))
-            {
-                ShowMessage(header, "Stock Already Suspend!!!");
-                return false;
-            }
-
             double limit = IsBuy ? App.doubletryparse(tbLimit.Text) : 0;
             double balance = IsBuy ? 0 : App.doubletryparse(tbLimit.Text);
-            if (IsBuy)
-            {
-                if (ClientCategory == "MARGIN" && !App.CekMargin(stock.Margin))
-                {
-                    ShowMessage(header, "This account is for margin stocks only");
-                    return false;
-                }
-                if (limit <= 0)
-                {
-                    ShowMessage(header, "Client no limit");
-                    return false;
-                }
-                if (price * lot * lotSize > limit)
-                {
-                    ShowMessage(header, "Over Limit, Order Canceled!");
-                    return false;
-                }
-            }
-            else
-            {
-                if (App.CekSuspendStock(stock.SuspendSell))
-                {
-                    ShowMessage(header, "Stock Already Suspend!!!");
-                    return false;
-                }
-                if (balance <= 0)
-                {
-                    ShowMessage(header, "Client no balance");
-                    return false;
-                }
-                if (lot > balance)
-                {
-                    ShowMessage(header, "Short sell, Order Canceled!");
-                    return false;
-                }
-            }
+            if (!CheckEntry(header, IsBuy, lastStockID, price, lot, lotSize, ClientCategory, limit, balance))
+                return false;
 
             string board = Board;
             if (board != "NG" && Expiry == "6" && App.doubletryparse(txtDays.Text) < 1)
@@ -374,13 +322,8 @@ namespace TALRANIA.Net.Wpf
                 return false;
             }
 
-            // The confirmation shows the whole order once; cancelling sends nothing.
-            if (App.IsConfirmOrder)
-            {
-                ConfirmOrder conOrder = new ConfirmOrder();
-                conOrder.SetMessage(BuySell, lastStockID, price.ToString("N0"), lot.ToString("N0"), cboClient.Text);
-                if (conOrder.ShowDialog() == false) return false;
-            }
+            if (!Confirmed(BuySell, lastStockID, price, lot, cboClient.Text))
+                return false;
 
             string client = cboClient.Text;
             string thePrice = price.ToString("N0");
@@ -406,6 +349,85 @@ namespace TALRANIA.Net.Wpf
                         Expiry, txtDays.Text, lots.Count.ToString(), false, "00:00:00");
             }
             return true;
+        }
+
+        /// <summary>
+        /// QuickOrderLayout.CheckOrder's checks and messages, in its order, that OrderEntryLayout and
+        /// QuickOrderMiniLayout share: whole lots and a price above 0, the stock, its suspension,
+        /// then for a buy the margin stocks, the limit and the amount (price x lots x lot size)
+        /// against it, and for a sell the sell suspension, the balance and the lots against it (both
+        /// in lots). Shows the first that fails under the header and returns false.
+        /// </summary>
+        internal static bool CheckEntry(string header, bool isBuy, string stockID, double price, double lot,
+            double lotSize, string clientCategory, double limit, double balance)
+        {
+            if (lot <= 0 || price <= 0 || lot != Math.Floor(lot))
+            {
+                App.Message(header, "Enty Not Valid!!!", false);
+                return false;
+            }
+
+            S21DSet.StockRow stock = App.DSetTALRANIA.Stock.FindByStockID(stockID);
+            if (stock == null)
+            {
+                App.Message(header, "Security Not Valid!!!", false);
+                return false;
+            }
+            if (App.CekSuspendStock(stock.SuspendBuy))
+            {
+                App.Message(header, "Stock Already Suspend!!!", false);
+                return false;
+            }
+
+            if (isBuy)
+            {
+                if (clientCategory == "MARGIN" && !App.CekMargin(stock.Margin))
+                {
+                    App.Message(header, "This account is for margin stocks only", false);
+                    return false;
+                }
+                if (limit <= 0)
+                {
+                    App.Message(header, "Client no limit", false);
+                    return false;
+                }
+                if (price * lot * lotSize > limit)
+                {
+                    App.Message(header, "Over Limit, Order Canceled!", false);
+                    return false;
+                }
+            }
+            else
+            {
+                if (App.CekSuspendStock(stock.SuspendSell))
+                {
+                    App.Message(header, "Stock Already Suspend!!!", false);
+                    return false;
+                }
+                if (balance <= 0)
+                {
+                    App.Message(header, "Client no balance", false);
+                    return false;
+                }
+                if (lot > balance)
+                {
+                    App.Message(header, "Short sell, Order Canceled!", false);
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Asks for confirmation when App.IsConfirmOrder: ConfirmOrder shows the whole order once
+        /// (before any split); cancelling sends nothing. True when the order may go.
+        /// </summary>
+        internal static bool Confirmed(string buySell, string stockID, double price, double lot, string client)
+        {
+            if (!App.IsConfirmOrder) return true;
+            ConfirmOrder conOrder = new ConfirmOrder();
+            conOrder.SetMessage(buySell, stockID, price.ToString("N0"), lot.ToString("N0"), client);
+            return conOrder.ShowDialog() != false;
         }
 
         private void ShowMessage(string theHeader, string theMessage)

@@ -121,69 +121,13 @@ namespace TALRANIA.Net.Wpf
             string header = buySell == "B" ? "Buy" : "Sell";
             double orderPrice = App.doubletryparse(price);
             double lot = App.doubletryparse(txtLot.Text);
-            if (lot <= 0 || orderPrice <= 0 || lot != Math.Floor(lot))
-            {
-                ShowMessage(header, "Enty Not Valid!!!");
-                return false;
-            }
-
-            S21DSet.StockRow stock = App.DSetTALRANIA.Stock.FindByStockID(stockID);
-            if (stock == null)
-            {
-                ShowMessage(header, "Security Not Valid!!!");
-                return false;
-            }
-            if (App.CekSuspendStock(stock.SuspendBuy))
-            {
-                ShowMessage(header, "Stock Already Suspend!!!");
-                return false;
-            }
-
             double limit = App.doubletryparse(txtLimit.Text);
             double balance = App.doubletryparse(txtBalance.Text);
-            if (buySell == "B")
-            {
-                if (ClientCategory == "MARGIN" && !App.CekMargin(stock.Margin))
-                {
-                    ShowMessage(header, "This account is for margin stocks only");
-                    return false;
-                }
-                if (limit <= 0)
-                {
-                    ShowMessage(header, "Client no limit");
-                    return false;
-                }
-                if (orderPrice * lot * lotSize > limit)
-                {
-                    ShowMessage(header, "Over Limit, Order Canceled!");
-                    return false;
-                }
-            }
-            else
-            {
-                if (App.CekSuspendStock(stock.SuspendSell))
-                {
-                    ShowMessage(header, "Stock Already Suspend!!!");
-                    return false;
-                }
-                if (balance <= 0)
-                {
-                    ShowMessage(header, "Client no balance");
-                    return false;
-                }
-                if (lot > balance)
-                {
-                    ShowMessage(header, "Short sell, Order Canceled!");
-                    return false;
-                }
-            }
+            if (!OrderEntryLayout.CheckEntry(header, buySell == "B", stockID, orderPrice, lot, lotSize, ClientCategory, limit, balance))
+                return false;
 
-            if (App.IsConfirmOrder)
-            {
-                ConfirmOrder conOrder = new ConfirmOrder();
-                conOrder.SetMessage(buySell, stockID, orderPrice.ToString("N0"), lot.ToString("N0"), cboClient.Text);
-                if (conOrder.ShowDialog() == false) return false;
-            }
+            if (!OrderEntryLayout.Confirmed(buySell, stockID, orderPrice, lot, cboClient.Text))
+                return false;
 
             double[] pieces = App.GetSplitMaxLot(lot);
             foreach (double piece in pieces)
@@ -194,11 +138,6 @@ namespace TALRANIA.Net.Wpf
                     App.SendOrder(cboClient.Text, "S", stockID, price, piece.ToString(), "0", balance.ToString(), "0", "0", pieces.Length.ToString(), false, "00:00:00");
             }
             return true;
-        }
-
-        private void ShowMessage(string theHeader, string theMessage)
-        {
-            App.Message(theHeader, theMessage, false);
         }
 
         private void txtLot_GotKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)

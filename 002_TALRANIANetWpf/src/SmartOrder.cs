@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using TALRANIA.Net.Data;
 
 namespace TALRANIA.Net.Wpf
@@ -177,6 +180,130 @@ namespace TALRANIA.Net.Wpf
             string botName = code + clientOrderID;
             App.sendSmartOrder(rule, clientRow.ClientID, clientOrderID, stockRow.StockID, orderLot.ToString(), orderPrice.ToString(), isBuy, botName, days.ToString());
             return botName;
+        }
+    }
+
+    /// <summary>
+    /// The base of the four smart-order windows (the root element of their XAML), with the
+    /// handlers their XAML names: Loaded fills the client and stock combos and the condition rows,
+    /// every change of the stock or of a condition shows the rule again, Send places the bot, and
+    /// keys go on to the main window. Each window's constructor hands over, after
+    /// InitializeComponent, its confirmation code, title, side, controls and condition rows, so a
+    /// window keeps only what differs. Public, as the generated window classes are.
+    /// </summary>
+    public class SmartOrderWindow : Window
+    {
+        /// <summary>SmartOrder.QuoteCondition or AutoCloseCondition: stock, operand label, comparison, value.</summary>
+        protected delegate string ConditionBuilder(string stock, string label, string comparison, string value);
+
+        private sealed class ConditionRow
+        {
+            public ComboBox Operand;
+            public ComboBox Compare;
+            public TextBox Value;
+            public string[] Operands;
+            public string FirstOperand;
+            public string FirstComparison;
+            public ConditionBuilder Build;
+        }
+
+        private string code;
+        private string title;
+        private bool isBuy;
+        private ComboBox cboClient;
+        private ComboBox cboStock;
+        private TextBox txtLot;
+        private TextBox txtPrice;
+        private TextBox txtGTC;
+        private TextBlock tbRule;
+        private TextBlock tbStatus;
+        private readonly List<ConditionRow> rows = new List<ConditionRow>();
+
+        /// <param name="code">The ConfirmOrder code and bot name prefix: "SB", "SS", "SP" or "OCO".</param>
+        /// <param name="title">The title of the messages.</param>
+        protected void SetUp(string code, string title, bool isBuy, ComboBox cboClient, ComboBox cboStock,
+            TextBox txtLot, TextBox txtPrice, TextBox txtGTC, TextBlock tbRule, TextBlock tbStatus)
+        {
+            this.code = code;
+            this.title = title;
+            this.isBuy = isBuy;
+            this.cboClient = cboClient;
+            this.cboStock = cboStock;
+            this.txtLot = txtLot;
+            this.txtPrice = txtPrice;
+            this.txtGTC = txtGTC;
+            this.tbRule = tbRule;
+            this.tbStatus = tbStatus;
+        }
+
+        /// <summary>
+        /// Adds a condition row of the rule: Loaded fills its combos with the operands and the
+        /// comparisons and selects the first operand and comparison given.
+        /// </summary>
+        protected void AddCondition(ComboBox cboOperand, ComboBox cboCompare, TextBox txtValue, string[] operands,
+            string firstOperand, string firstComparison, ConditionBuilder build)
+        {
+            rows.Add(new ConditionRow
+            {
+                Operand = cboOperand, Compare = cboCompare, Value = txtValue, Operands = operands,
+                FirstOperand = firstOperand, FirstComparison = firstComparison, Build = build
+            });
+        }
+
+        protected void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            SmartOrder.FillClients(cboClient);
+            SmartOrder.FillStocks(cboStock);
+            foreach (ConditionRow row in rows)
+                SmartOrder.FillCondition(row.Operand, row.Compare, row.Operands, row.FirstOperand, row.FirstComparison);
+            ShowRule();
+            cboStock.Focus();
+        }
+
+        /// <summary>
+        /// Every condition is needed; while any is incomplete the rule is "". Two or more are
+        /// joined with "&amp;&amp;".
+        /// </summary>
+        private string BuildRule()
+        {
+            string stock = cboStock.SelectedItem as string;
+            List<string> conditions = new List<string>();
+            foreach (ConditionRow row in rows)
+                conditions.Add(row.Build(stock, row.Operand.SelectedItem as string, row.Compare.SelectedItem as string, row.Value.Text));
+            if (conditions.Contains("")) return "";
+            return string.Join("&&", conditions);
+        }
+
+        private void ShowRule()
+        {
+            tbRule.Text = SmartOrder.RuleText(BuildRule());
+        }
+
+        /// <summary>
+        /// Stock, operands, comparisons and values all change the rule. Events raised while the
+        /// XAML is still loading are skipped; Window_Loaded shows the first rule.
+        /// </summary>
+        protected void Rule_Changed(object sender, RoutedEventArgs e)
+        {
+            if (!IsLoaded) return;
+            ShowRule();
+        }
+
+        protected void btnSend_Click(object sender, RoutedEventArgs e)
+        {
+            string botName = SmartOrder.Send(code, title, BuildRule(), cboClient.SelectedItem as string,
+                cboStock.SelectedItem as string, txtLot.Text, txtPrice.Text, isBuy, txtGTC.Text);
+            if (botName != "")
+                tbStatus.Text = "Sent " + botName + ": " + tbRule.Text;
+        }
+
+        /// <summary>
+        /// Keys go on to the main window's shortcuts (Esc closes this window), as in the order
+        /// windows.
+        /// </summary>
+        protected void Window_KeyDown(object sender, KeyEventArgs e)
+        {
+            (Application.Current.MainWindow as MainWindow)?.Window_KeyDown(sender, e);
         }
     }
 }

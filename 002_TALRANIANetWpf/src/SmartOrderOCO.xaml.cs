@@ -1,6 +1,3 @@
-using System.Windows;
-using System.Windows.Input;
-
 namespace TALRANIA.Net.Wpf
 {
     /// <summary>
@@ -11,65 +8,14 @@ namespace TALRANIA.Net.Wpf
     /// confirmation code "OCO") through SmartOrder.Send. The menu opens it under the sell
     /// permission.
     /// </summary>
-    public partial class SmartOrderOCO : Window
+    public partial class SmartOrderOCO : SmartOrderWindow
     {
         public SmartOrderOCO()
         {
             InitializeComponent();
-        }
-
-        private void Window_Loaded(object sender, RoutedEventArgs e)
-        {
-            SmartOrder.FillClients(cboClient);
-            SmartOrder.FillStocks(cboStock);
-            SmartOrder.FillCondition(cboOperand1, cboCompare1, SmartOrder.QuoteOperands, "Best Bid", ">");
-            SmartOrder.FillCondition(cboOperand2, cboCompare2, SmartOrder.QuoteOperands, "Best Offer", "<");
-            ShowRule();
-            cboStock.Focus();
-        }
-
-        /// <summary>
-        /// Both conditions are needed; while either is incomplete the rule is "".
-        /// </summary>
-        private string BuildRule()
-        {
-            string stock = cboStock.SelectedItem as string;
-            string condition1 = SmartOrder.QuoteCondition(stock, cboOperand1.SelectedItem as string, cboCompare1.SelectedItem as string, txtValue1.Text);
-            string condition2 = SmartOrder.QuoteCondition(stock, cboOperand2.SelectedItem as string, cboCompare2.SelectedItem as string, txtValue2.Text);
-            if (condition1 == "" || condition2 == "") return "";
-            return condition1 + "&&" + condition2;
-        }
-
-        private void ShowRule()
-        {
-            tbRule.Text = SmartOrder.RuleText(BuildRule());
-        }
-
-        /// <summary>
-        /// Stock, operands, comparisons and values all change the rule. Events raised while the
-        /// XAML is still loading are skipped; Window_Loaded shows the first rule.
-        /// </summary>
-        private void Rule_Changed(object sender, RoutedEventArgs e)
-        {
-            if (!IsLoaded) return;
-            ShowRule();
-        }
-
-        private void btnSend_Click(object sender, RoutedEventArgs e)
-        {
-            string botName = SmartOrder.Send("OCO", "Smart Order OCO", BuildRule(), cboClient.SelectedItem as string,
-                cboStock.SelectedItem as string, txtLot.Text, txtPrice.Text, false, txtGTC.Text);
-            if (botName != "")
-                tbStatus.Text = "Sent " + botName + ": " + tbRule.Text;
-        }
-
-        /// <summary>
-        /// Keys go on to the main window's shortcuts (Esc closes this window), as in the order
-        /// windows.
-        /// </summary>
-        private void Window_KeyDown(object sender, KeyEventArgs e)
-        {
-            (Application.Current.MainWindow as MainWindow)?.Window_KeyDown(sender, e);
+            SetUp("OCO", "Smart Order OCO", false, cboClient, cboStock, txtLot, txtPrice, txtGTC, tbRule, tbStatus);
+            AddCondition(cboOperand1, cboCompare1, txtValue1, SmartOrder.QuoteOperands, "Best Bid", ">", SmartOrder.QuoteCondition);
+            AddCondition(cboOperand2, cboCompare2, txtValue2, SmartOrder.QuoteOperands, "Best Offer", "<", SmartOrder.QuoteCondition);
         }
     }
 }

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
-using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Input;
-using TALRANIA.Net.Data;
+using TALRANIA.ProtocolFraming.IqpFraming;
 
 namespace TALRANIA.Net.Wpf
 {
@@ -14,13 +11,10 @@ namespace TALRANIA.Net.Wpf
     /// control is loaded; the feed sends no earlier trades, so the totals start when the stock is
     /// chosen.
     /// </summary>
-    public partial class StockBrokerSumLayout : UserControl
+    public partial class StockBrokerSumLayout : StockComboLayout
     {
         private readonly Dictionary<string, Intraday.TradeSummary> brokers = new Dictionary<string, Intraday.TradeSummary>();
         private readonly DataTable dt = new DataTable();
-        private string code = "";
-        private bool listening;
-        private bool settingCombo;
 
         public StockBrokerSumLayout()
         {
@@ -32,84 +26,34 @@ namespace TALRANIA.Net.Wpf
             dt.PrimaryKey = new[] { dt.Columns["Broker"] };
             dt.DefaultView.Sort = "NetValueSort DESC";
             theGrid.ItemsSource = dt.DefaultView;
+            SetUp(pnlStock, cboStock, tbStockName);
         }
 
-        /// <summary>
-        /// Shows the totals of a stock. ComboLayout passes its code with the board already added
-        /// ("ABCD-RTN" for a rights code) and calls again on every selection change that reaches
-        /// its tabs, so the same code keeps the totals already collected.
-        /// </summary>
-        public void GetData(string stock)
+        protected override void Reset()
         {
-            stock = MarketScreens.FeedCode(stock);
-            if (stock == code) return;
-            code = stock;
             brokers.Clear();
             dt.Rows.Clear();
-
-            settingCombo = true;
-            cboStock.Text = stock;
-            settingCombo = false;
-            S21DSet.StockRow row = App.DSetTALRANIA?.Stock.FindByStockID(stock);
-            tbStockName.Text = row != null ? row.StockName : "";
         }
 
-        /// <summary>ComboLayout shows the stock itself, so the control's own combo is hidden there.</summary>
-        public void HideComboBox()
+        protected override void OneTrade(TradeFrameData frame, double lotSize)
         {
-            pnlStock.Visibility = Visibility.Collapsed;
-        }
+            double price = App.doubletryparse(frame.TradeData.Price);
+            double shares = App.doubletryparse(frame.TradeData.Volume);
+            double lots = MarketScreens.Lots(shares, lotSize);
 
-        private void UserControl_Loaded(object sender, RoutedEventArgs e)
-        {
-            if (listening || App.DSetTALRANIA == null) return;
-            listening = true;
-            if (cboStock.ItemsSource == null)
-            {
-                settingCombo = true;
-                cboStock.ItemsSource = App.DSetTALRANIA.Stock;
-                cboStock.DisplayMemberPath = "StockID";
-                cboStock.Text = code;
-                settingCombo = false;
-            }
-            App.DSetTALRANIA.OnOneDataLiveTrade += DSetTALRANIA_OnOneDataLiveTrade;
-            App.InterestingLivetrade();
-        }
+            Intraday.TradeSummary buyer = Summary(frame.TradeData.Buyer);
+            buyer.BuyFrequency++;
+            buyer.BuyVolume += shares;
+            buyer.BuyLot += lots;
+            buyer.BuyValue += price * shares;
+            Show(buyer);
 
-        private void UserControl_Unloaded(object sender, RoutedEventArgs e)
-        {
-            // A tab switch in ComboLayout unloads the control too; the totals collected stay.
-            if (!listening) return;
-            listening = false;
-            App.DeinterestingLivetrade();
-            App.DSetTALRANIA.OnOneDataLiveTrade -= DSetTALRANIA_OnOneDataLiveTrade;
-        }
-
-        private void DSetTALRANIA_OnOneDataLiveTrade(object sender, S21DSet.LiveTradeEventArgs e)
-        {
-            if (e == null || code == "") return;
-            double lotSize = MarketScreens.LotSize(code);
-            for (int i = 0; i < e.FrameCount; i++)
-            {
-                if (!MarketScreens.IsCode(e.FrameData[i], code)) continue;
-                double price = App.doubletryparse(e.FrameData[i].TradeData.Price);
-                double shares = App.doubletryparse(e.FrameData[i].TradeData.Volume);
-                double lots = MarketScreens.Lots(shares, lotSize);
-
-                Intraday.TradeSummary buyer = Summary(e.FrameData[i].TradeData.Buyer);
-                buyer.BuyFrequency++;
-                buyer.BuyVolume += shares;
-                buyer.BuyLot += lots;
-                buyer.BuyValue += price * shares;
-                Show(buyer);
-
-                Intraday.TradeSummary seller = Summary(e.FrameData[i].TradeData.Seller);
-                seller.SellFrequency++;
-                seller.SellVolume += shares;
-                seller.SellLot += lots;
-                seller.SellValue += price * shares;
-                Show(seller);
-            }
+            Intraday.TradeSummary seller = Summary(frame.TradeData.Seller);
+            seller.SellFrequency++;
+            seller.SellVolume += shares;
+            seller.SellLot += lots;
+            seller.SellValue += price * shares;
+            Show(seller);
         }
 
         private Intraday.TradeSummary Summary(string broker)
@@ -117,7 +61,7 @@ namespace TALRANIA.Net.Wpf
             broker = broker ?? "";
             if (!brokers.TryGetValue(broker, out Intraday.TradeSummary summary))
             {
-                summary = new Intraday.TradeSummary { BrokerCode = broker, SecurityCode = code };
+                summary = new Intraday.TradeSummary { BrokerCode = broker, SecurityCode = Code };
                 brokers.Add(broker, summary);
             }
             return summary;
@@ -147,21 +91,6 @@ namespace TALRANIA.Net.Wpf
             row["NetLot"] = (summary.BuyLot - summary.SellLot).ToString("N0");
             row["NetValue"] = summary.NetValue.ToString("N0");
             row["NetColor"] = MarketScreens.ChangeColor(summary.NetValue);
-        }
-
-        private void cboStock_SelectionChanged(object sender, SelectionChangedEventArgs e)
-        {
-            // Kept from bubbling up to a host's own selection handlers.
-            e.Handled = true;
-            if (settingCombo) return;
-            if (cboStock.SelectedItem is DataRowView view)
-                GetData((string)view["StockID"]);
-        }
-
-        private void cboStock_KeyDown(object sender, KeyEventArgs e)
-        {
-            if (e.Key == Key.Return)
-                GetData(cboStock.Text);
         }
     }
 }

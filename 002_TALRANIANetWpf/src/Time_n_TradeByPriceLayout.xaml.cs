@@ -1,8 +1,6 @@
-using System.Collections.ObjectModel;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Input;
-using TALRANIA.Net.Data;
+using TALRANIA.ProtocolFraming.IqpFraming;
 
 namespace TALRANIA.Net.Wpf
 {
@@ -12,67 +10,41 @@ namespace TALRANIA.Net.Wpf
     /// Its host may call Request before the control is loaded; a layout restored by WS06 gets no
     /// Request, so the stock and price can also be typed in.
     /// </summary>
-    public partial class Time_n_TradeByPriceLayout : UserControl
+    public partial class Time_n_TradeByPriceLayout : StockTradeLayout
     {
-        // The oldest trades are dropped past this many rows, so a busy stock does not grow the list for ever.
-        private const int MaxRows = 1000;
-        private readonly ObservableCollection<TradeItem> trades = new ObservableCollection<TradeItem>();
-        private string code = "";
+        private readonly TradeItems trades = new TradeItems();
         private double price;
-        private bool listening;
 
         public Time_n_TradeByPriceLayout()
         {
             InitializeComponent();
             theGrid.ItemsSource = trades;
+            SetUp(cboStock, tbStockName);
         }
 
+        /// <summary>Every request starts the list again, even for the same stock and price.</summary>
         public void Request(string stock, string price)
         {
-            code = MarketScreens.FeedCode(stock);
             this.price = App.doubletryparse(price);
-            trades.Clear();
-
-            cboStock.Text = code;
+            ShowCode(MarketScreens.FeedCode(stock));
             txtPrice.Text = this.price > 0 ? this.price.ToString("N0") : "";
-            S21DSet.StockRow row = App.DSetTALRANIA?.Stock.FindByStockID(code);
-            tbStockName.Text = row != null ? row.StockName : "";
         }
 
-        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        protected override void Reset()
         {
-            if (listening || App.DSetTALRANIA == null) return;
-            listening = true;
-            if (cboStock.ItemsSource == null)
-            {
-                cboStock.ItemsSource = App.DSetTALRANIA.Stock;
-                cboStock.DisplayMemberPath = "StockID";
-                cboStock.Text = code;
-            }
-            App.DSetTALRANIA.OnOneDataLiveTrade += DSetTALRANIA_OnOneDataLiveTrade;
-            App.InterestingLivetrade();
+            trades.Clear();
         }
 
-        private void UserControl_Unloaded(object sender, RoutedEventArgs e)
+        /// <summary>Without a price above 0 no trade is shown.</summary>
+        protected override void OneTrade(TradeFrameData frame, double lotSize)
         {
-            if (!listening) return;
-            listening = false;
-            App.DeinterestingLivetrade();
-            App.DSetTALRANIA.OnOneDataLiveTrade -= DSetTALRANIA_OnOneDataLiveTrade;
+            if (price > 0 && App.doubletryparse(frame.TradeData.Price) == price)
+                trades.AddNewest(frame, lotSize);
         }
 
-        private void DSetTALRANIA_OnOneDataLiveTrade(object sender, S21DSet.LiveTradeEventArgs e)
+        protected override void BatchDone()
         {
-            if (e == null || code == "" || price <= 0) return;
-            double lotSize = MarketScreens.LotSize(code);
-            // A batch is oldest first, so each trade goes on top of the one before it.
-            for (int i = 0; i < e.FrameCount; i++)
-            {
-                if (MarketScreens.IsCode(e.FrameData[i], code) && App.doubletryparse(e.FrameData[i].TradeData.Price) == price)
-                    trades.Insert(0, TradeItem.From(e.FrameData[i], lotSize));
-            }
-            while (trades.Count > MaxRows)
-                trades.RemoveAt(trades.Count - 1);
+            trades.DropOldest();
         }
 
         private void btnShow_Click(object sender, RoutedEventArgs e)

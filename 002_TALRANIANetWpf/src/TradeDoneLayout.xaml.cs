@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
-using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Input;
-using TALRANIA.Net.Data;
+using TALRANIA.ProtocolFraming.IqpFraming;
 
 namespace TALRANIA.Net.Wpf
 {
@@ -12,13 +9,10 @@ namespace TALRANIA.Net.Wpf
     /// price first, from the IQP trade frames that OnOneDataLiveTrade delivers while the control is
     /// loaded. The feed sends no earlier trades, so the totals start when the stock is chosen.
     /// </summary>
-    public partial class TradeDoneLayout : UserControl
+    public partial class TradeDoneLayout : StockComboLayout
     {
         private readonly Dictionary<double, Intraday.TotalTradeAtPrice> totals = new Dictionary<double, Intraday.TotalTradeAtPrice>();
         private readonly DataTable dt = new DataTable();
-        private string code = "";
-        private bool listening;
-        private bool settingCombo;
 
         public TradeDoneLayout()
         {
@@ -29,88 +23,38 @@ namespace TALRANIA.Net.Wpf
             dt.PrimaryKey = new[] { dt.Columns["PriceValue"] };
             dt.DefaultView.Sort = "PriceValue DESC";
             theGrid.ItemsSource = dt.DefaultView;
+            SetUp(pnlStock, cboStock, tbStockName);
         }
 
-        /// <summary>
-        /// Shows the totals of a stock. ComboLayout passes its code with the board already added
-        /// ("ABCD-RTN" for a rights code) and calls again on every selection change that reaches
-        /// its tabs, so the same code keeps the totals already collected.
-        /// </summary>
-        public void GetData(string stock)
+        protected override void Reset()
         {
-            stock = MarketScreens.FeedCode(stock);
-            if (stock == code) return;
-            code = stock;
             totals.Clear();
             dt.Rows.Clear();
-
-            settingCombo = true;
-            cboStock.Text = stock;
-            settingCombo = false;
-            S21DSet.StockRow row = App.DSetTALRANIA?.Stock.FindByStockID(stock);
-            tbStockName.Text = row != null ? row.StockName : "";
         }
 
-        /// <summary>ComboLayout shows the stock itself, so the control's own combo is hidden there.</summary>
-        public void HideComboBox()
+        protected override void OneTrade(TradeFrameData frame, double lotSize)
         {
-            pnlStock.Visibility = Visibility.Collapsed;
-        }
+            double price = App.doubletryparse(frame.TradeData.Price);
+            double shares = App.doubletryparse(frame.TradeData.Volume);
 
-        private void UserControl_Loaded(object sender, RoutedEventArgs e)
-        {
-            if (listening || App.DSetTALRANIA == null) return;
-            listening = true;
-            if (cboStock.ItemsSource == null)
+            if (!totals.TryGetValue(price, out Intraday.TotalTradeAtPrice total))
             {
-                settingCombo = true;
-                cboStock.ItemsSource = App.DSetTALRANIA.Stock;
-                cboStock.DisplayMemberPath = "StockID";
-                cboStock.Text = code;
-                settingCombo = false;
+                total = new Intraday.TotalTradeAtPrice { Price = price };
+                totals.Add(price, total);
             }
-            App.DSetTALRANIA.OnOneDataLiveTrade += DSetTALRANIA_OnOneDataLiveTrade;
-            App.InterestingLivetrade();
-        }
-
-        private void UserControl_Unloaded(object sender, RoutedEventArgs e)
-        {
-            // A tab switch in ComboLayout unloads the control too; the totals collected stay.
-            if (!listening) return;
-            listening = false;
-            App.DeinterestingLivetrade();
-            App.DSetTALRANIA.OnOneDataLiveTrade -= DSetTALRANIA_OnOneDataLiveTrade;
-        }
-
-        private void DSetTALRANIA_OnOneDataLiveTrade(object sender, S21DSet.LiveTradeEventArgs e)
-        {
-            if (e == null || code == "") return;
-            double lotSize = MarketScreens.LotSize(code);
-            for (int i = 0; i < e.FrameCount; i++)
-            {
-                if (!MarketScreens.IsCode(e.FrameData[i], code)) continue;
-                double price = App.doubletryparse(e.FrameData[i].TradeData.Price);
-                double shares = App.doubletryparse(e.FrameData[i].TradeData.Volume);
-
-                if (!totals.TryGetValue(price, out Intraday.TotalTradeAtPrice total))
-                {
-                    total = new Intraday.TotalTradeAtPrice { Price = price };
-                    totals.Add(price, total);
-                }
-                // The trade frame does not say which side was the aggressor, so a buy cannot be
-                // told from a sell: every trade has one buyer and one seller and is counted once on
-                // each side. Buy and sell totals are therefore equal (NetBS stays empty), and the
-                // grid shows one side, which is the price's frequency, volume and value.
-                total.BuyFrequency++;
-                total.BuyVolume += shares;
-                total.BuyValue += price * shares;
-                total.SellFrequency++;
-                total.SellVolume += shares;
-                total.SellValue += price * shares;
-                // The colour is the price against the previous close, which the trade's change gives.
-                total.Color = MarketScreens.ChangeColor(App.doubletryparse(e.FrameData[i].TradeData.Change));
-                Show(total, lotSize);
-            }
+            // The trade frame does not say which side was the aggressor, so a buy cannot be
+            // told from a sell: every trade has one buyer and one seller and is counted once on
+            // each side. Buy and sell totals are therefore equal (NetBS stays empty), and the
+            // grid shows one side, which is the price's frequency, volume and value.
+            total.BuyFrequency++;
+            total.BuyVolume += shares;
+            total.BuyValue += price * shares;
+            total.SellFrequency++;
+            total.SellVolume += shares;
+            total.SellValue += price * shares;
+            // The colour is the price against the previous close, which the trade's change gives.
+            total.Color = MarketScreens.ChangeColor(App.doubletryparse(frame.TradeData.Change));
+            Show(total, lotSize);
         }
 
         private void Show(Intraday.TotalTradeAtPrice total, double lotSize)
@@ -127,21 +71,6 @@ namespace TALRANIA.Net.Wpf
             row["Lot"] = MarketScreens.Lots(total.BuyVolume, lotSize).ToString("N0");
             row["Value"] = total.BuyValue.ToString("N0");
             row["PriceColor"] = total.Color;
-        }
-
-        private void cboStock_SelectionChanged(object sender, SelectionChangedEventArgs e)
-        {
-            // Kept from bubbling up to a host's own selection handlers.
-            e.Handled = true;
-            if (settingCombo) return;
-            if (cboStock.SelectedItem is DataRowView view)
-                GetData((string)view["StockID"]);
-        }
-
-        private void cboStock_KeyDown(object sender, KeyEventArgs e)
-        {
-            if (e.Key == Key.Return)
-                GetData(cboStock.Text);
         }
     }
 }
