@@ -206,7 +206,7 @@ namespace TALRANIA.Net.Wpf
     /// <summary>
     /// The base of the one-stock trade screens (Time_n_TradeLayout, TradeDoneLayout,
     /// StockBrokerSumLayout, Time_n_TradeByPriceLayout; the root element of their XAML): the stock
-    /// combo and the live-trade subscription, with the handlers their XAML names. Each screen
+    /// combo and the live-trade subscription (Loaded and Unloaded are wired here). Each screen
     /// hands over its combo and name text block after InitializeComponent and overrides what a
     /// new code resets, what it does with one trade of the code and, if anything, what it does
     /// once a batch is in. The feed sends no earlier trades, so what a screen collects starts
@@ -218,6 +218,12 @@ namespace TALRANIA.Net.Wpf
         private TextBlock tbStockName;
         private bool listening;
         private bool settingCombo;
+
+        public StockTradeLayout()
+        {
+            Loaded += UserControl_Loaded;
+            Unloaded += UserControl_Unloaded;
+        }
 
         protected void SetUp(ComboBox cboStock, TextBlock tbStockName)
         {
@@ -266,7 +272,7 @@ namespace TALRANIA.Net.Wpf
         }
 
         /// <summary>Fills the combo from Stock once and listens to the live trades.</summary>
-        protected void UserControl_Loaded(object sender, RoutedEventArgs e)
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             if (listening || App.DSetTALRANIA == null) return;
             listening = true;
@@ -282,7 +288,7 @@ namespace TALRANIA.Net.Wpf
             App.InterestingLivetrade();
         }
 
-        protected void UserControl_Unloaded(object sender, RoutedEventArgs e)
+        private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
             // A tab switch in ComboLayout unloads the control too; what was collected stays.
             if (!listening) return;
