@@ -60,3 +60,32 @@ namespace TALRANIA.ProtocolFraming
         }
     }
 }
+
+namespace TALRANIA.ProtocolFraming
+{
+    /// <summary>
+    /// The packets of one STX protocol (RTProtocol, MIProtocol): each packet type number with its
+    /// field names in wire order and the typed copy a received frame becomes.
+    /// </summary>
+    public class PacketTable<TData> : Dictionary<int, (string[] Fields, Func<BackOfficeData, TData> Copy)>
+        where TData : StxFrameData
+    {
+        /// <summary>Field names of a packet type in wire order; none for an unknown type.</summary>
+        public string[] FieldsOf(string packetType)
+        {
+            return TryGetValue(ToInt(packetType), out var p) ? p.Fields : new string[0];
+        }
+
+        /// <summary>The typed copy of a received frame; an unknown type becomes fallback(frame).</summary>
+        public TData Retype(BackOfficeData frame, Func<BackOfficeData, TData> fallback)
+        {
+            return TryGetValue(ToInt(frame.PacketType), out var p) ? p.Copy(frame) : fallback(frame);
+        }
+
+        private static int ToInt(string text)
+        {
+            int.TryParse(text, NumberStyles.None, CultureInfo.InvariantCulture, out int n);
+            return n;
+        }
+    }
+}

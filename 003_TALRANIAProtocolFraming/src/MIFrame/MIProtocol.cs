@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using TALRANIA.ProtocolFraming.BackOffice;
 
 namespace TALRANIA.ProtocolFraming.MIFrame
@@ -24,8 +23,7 @@ namespace TALRANIA.ProtocolFraming.MIFrame
         public const int TradeData = 104;
         public const int ListEnd = 105;
 
-        private static readonly Dictionary<int, (string[] Fields, Func<BackOfficeData, MIData> Copy)> Packets =
-            new Dictionary<int, (string[], Func<BackOfficeData, MIData>)>
+        private static readonly PacketTable<MIData> Packets = new PacketTable<MIData>
         {
             [LogOn] = (new[] { "UserId", "TerminalId" }, s => new MIDataLogOn(s)),
             [CheckConnect] = (new[] { "UserId" }, s => new MICheckConnectData(s)),
@@ -42,23 +40,12 @@ namespace TALRANIA.ProtocolFraming.MIFrame
         };
 
         /// <summary>Field names of a packet type in wire order; none for an unknown type.</summary>
-        public static string[] FieldsOf(string packetType)
-        {
-            return Packets.TryGetValue(ToInt(packetType), out var p) ? p.Fields : new string[0];
-        }
+        public static string[] FieldsOf(string packetType) => Packets.FieldsOf(packetType);
 
         internal static string[] FieldsOf(int packetType) => Packets[packetType].Fields;
 
-        internal static MIData Retype(BackOfficeData frame)
-        {
-            return Packets.TryGetValue(ToInt(frame.PacketType), out var p) ? p.Copy(frame) : new MIData(frame);
-        }
-
-        private static int ToInt(string text)
-        {
-            int.TryParse(text, NumberStyles.None, CultureInfo.InvariantCulture, out int n);
-            return n;
-        }
+        /// <summary>The typed copy of a received frame; an unknown type stays a plain MIData.</summary>
+        internal static MIData Retype(BackOfficeData frame) => Packets.Retype(frame, f => new MIData(f));
     }
 
     /// <summary>

@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Globalization;
 using TALRANIA.ProtocolFraming.BackOffice;
 
 namespace TALRANIA.ProtocolFraming.RemoteTrading
@@ -67,8 +65,7 @@ namespace TALRANIA.ProtocolFraming.RemoteTrading
             "Note", "OrderExpire", "ExpireTime", "LotInShare", "InvestorType", "BasketOrder", "LastUpdate"
         };
 
-        private static readonly Dictionary<int, (string[] Fields, Func<BackOfficeData, RTData> Copy)> Packets =
-            new Dictionary<int, (string[], Func<BackOfficeData, RTData>)>
+        private static readonly PacketTable<RTData> Packets = new PacketTable<RTData>
         {
             [LogOn] = (new[] { "UserId", "Password", "TerminalId", "TradingChannel", "Version" }, s => new RTLogOnData(s)),
             [LogOnPin] = (new[] { "UserId", "PIN" }, s => new RTLogOnPin(s)),
@@ -148,23 +145,11 @@ namespace TALRANIA.ProtocolFraming.RemoteTrading
         };
 
         /// <summary>Field names of a packet type in wire order; none for an unknown type.</summary>
-        public static string[] FieldsOf(string packetType)
-        {
-            return Packets.TryGetValue(ToInt(packetType), out var p) ? p.Fields : new string[0];
-        }
+        public static string[] FieldsOf(string packetType) => Packets.FieldsOf(packetType);
 
         internal static string[] FieldsOf(int packetType) => Packets[packetType].Fields;
 
         /// <summary>The typed copy of a received frame; an unknown type stays a plain RTData.</summary>
-        internal static RTData Retype(BackOfficeData frame)
-        {
-            return Packets.TryGetValue(ToInt(frame.PacketType), out var p) ? p.Copy(frame) : new RTData(frame);
-        }
-
-        private static int ToInt(string text)
-        {
-            int.TryParse(text, NumberStyles.None, CultureInfo.InvariantCulture, out int n);
-            return n;
-        }
+        internal static RTData Retype(BackOfficeData frame) => Packets.Retype(frame, f => new RTData(f));
     }
 }
