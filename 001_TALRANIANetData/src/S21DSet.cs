@@ -63,8 +63,11 @@ namespace TALRANIA.Net.Data
         /// <summary>The broker interface settings; null until the server sends them.</summary>
         public RTBrokerInterfaceData InitBrokerInterfaceData { get; private set; }
 
-        /// <summary>Stocks in the server's list, and how many of them have arrived.</summary>
-        public int TotalSendStock { get; private set; }
+        /// <summary>
+        /// Stocks in the server's list, and how many of them have arrived. Total is -1 until the
+        /// first list end, so the two differ until then.
+        /// </summary>
+        public int TotalSendStock { get; private set; } = -1;
         public int ProgressSendStock { get; private set; }
 
         public event EventHandler<RTLogOnEventArgs> OnLoginData;

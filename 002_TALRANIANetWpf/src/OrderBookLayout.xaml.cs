@@ -43,7 +43,9 @@ namespace TALRANIA.Net.Wpf
             if (stock == "") return;
 
             string code = board == "RG" ? stock : stock + board;
-            if (requested && code != lastCode)
+            // Each request below counts one interest, so the one held is dropped first, also for
+            // the same code.
+            if (requested)
                 App.IqpInfoComm.DeinterestingOnQuote(lastCode);
 
             lastStock = stock;

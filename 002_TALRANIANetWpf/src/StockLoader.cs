@@ -62,8 +62,8 @@ namespace TALRANIA.Net.Wpf
         }
 
         /// <summary>
-        /// This compares only the two counters, so it is also true when both are still equal at
-        /// their starting values.
+        /// This compares only the two counters; they differ until the first stock list end
+        /// arrives.
         /// </summary>
         public static bool IsHasAllStock { get { return App.DSetTALRANIA.ProgressSendStock == App.DSetTALRANIA.TotalSendStock; } }
 

@@ -21,6 +21,8 @@ namespace TALRANIA.Tests
                     client.RTradeComm.RequestAllStock(-10, client.DSet.ProgressSendStock.ToString(), "300");
             };
 
+            // Until the first list end the counters differ, so StockLoader.IsHasAllStock is false.
+            Assert.NotEqual(client.DSet.TotalSendStock, client.DSet.ProgressSendStock);
             client.RTradeComm.RequestAllStock(-10, client.DSet.ProgressSendStock.ToString(), "300");
             client.Pump(() => blocks > 0 && client.DSet.ProgressSendStock == client.DSet.TotalSendStock, "all stock blocks");
 

@@ -74,22 +74,25 @@ namespace TALRANIA.Tests
         }
 
         [Fact]
-        public void ReconnectRaisesOnConnectedAgainAndResendsTheInterests()
+        public void DroppedConnectionIsDialledAgainAndGetsItsQuoteInterestBack()
         {
             using var client = new ClientHarness();
+            // As App.AllComm_OnConnected does on every connect.
+            client.AllComm.OnConnected += (s, e) => client.IqpInfoComm.ResendAllInterestingInfo();
             client.IqpInfoComm.InterestingOnQuote("BBCA");
             client.Pump(() => client.DSet.Quote.FindByCode("BBCA") != null, "the first BBCA quote");
+
+            // The server goes away and comes back on the same port; the client dials by itself.
+            client.Server.Dispose();
+            client.Pump(() => !client.AllComm.Connected, "the drop");
             client.DSet.Quote.Clear();
-
-            client.AllComm.Disconnect();
-            Assert.False(client.AllComm.Connected);
-            client.Connect();
-            Assert.Equal(2, client.ConnectedCount);
-
             var changed = new List<string>();
             client.DSet.OnQuoteDataChanged += (s, e) => changed.AddRange(e.CodeList);
-            client.IqpInfoComm.ResendAllInterestingInfo();
-            client.Pump(() => changed.Contains("BBCA"), "BBCA quote after the reconnect");
+            using var again = new BrokerServer.StandInServer();
+            again.Start(client.Port);
+            client.Pump(() => changed.Contains("BBCA"), "BBCA quote after the redial");
+
+            Assert.Equal(2, client.ConnectedCount);
             Assert.True(client.DSet.Quote.FindByCode("BBCA").BestOffer > 0);
         }
     }

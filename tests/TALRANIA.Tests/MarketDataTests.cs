@@ -54,7 +54,7 @@ namespace TALRANIA.Tests
         }
 
         [Fact]
-        public void MatchedOrderArrivesAsLiveTradeAndDeinterestStopsThatCodesQuotes()
+        public void MatchedOrderArrivesAsLiveTradeAndQuotesStopWhenTheLastHolderOfTheCodeDrops()
         {
             using var client = new ClientHarness();
             client.LogOn();
@@ -64,10 +64,14 @@ namespace TALRANIA.Tests
             client.DSet.OnOneDataLiveTrade += (s, e) => trades.AddRange(e.FrameData.Take(e.FrameCount));
             client.DSet.OnQuoteDataChanged += (s, e) => changed.AddRange(e.CodeList);
             client.IqpInfoComm.InterestingOnLiveTrade();
+            // Two screens show BBCA (an order book and an order window, say).
+            Subscribe(client, "BBCA", EnumQuoteFieldIdCode.ET_COL_OFFER_PRICE);
             Subscribe(client, "BBCA", EnumQuoteFieldIdCode.ET_COL_OFFER_PRICE);
             Subscribe(client, "TLKM", EnumQuoteFieldIdCode.ET_COL_OFFER_PRICE);
             client.Pump(() => changed.Contains("BBCA") && changed.Contains("TLKM"), "both quotes");
 
+            // One of them drops BBCA: the other still gets its quotes.
+            client.IqpInfoComm.DeinterestingOnQuote("BBCA");
             client.SendOrder("C001", "B", "BBCA", 9050, 3);
             client.Pump(() => trades.Count == 1, "the live trade");
             Assert.Equal("BBCA", trades[0].Code);
@@ -75,6 +79,7 @@ namespace TALRANIA.Tests
             Assert.Equal(300, client.DSet.doubletryparse(trades[0].TradeData.Volume));
             client.Pump(() => client.DSet.Quote.FindByCode("BBCA").LastPrice == 9050, "the BBCA quote after the trade");
 
+            // The other drops it too: no BBCA quote any more.
             client.IqpInfoComm.DeinterestingOnQuote("BBCA");
             changed.Clear();
             client.SendOrder("C001", "B", "BBCA", 9050, 1);

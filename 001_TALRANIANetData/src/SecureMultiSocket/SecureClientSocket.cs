@@ -14,10 +14,12 @@ namespace TALRANIA.SecureMultiSocket
     /// One TCP connection that carries the RT, MI, IQP and ARM channels (ChannelFrame). Connect
     /// dials in the background; OnConnected fires on that thread each time a connection is made,
     /// and each channel's received bytes go to the handlers given to Receive, on the reading
-    /// thread.
+    /// thread. A connection that drops without Disconnect or Dispose is dialled again every
+    /// RedialInterval until it connects.
     /// </summary>
     public class SecureClientSocket : IDisposable
     {
+        private static readonly TimeSpan RedialInterval = TimeSpan.FromSeconds(2);
         private readonly object _lock = new object();
         private readonly Dictionary<SocketChannel, Action<byte[]>> _receivers = new Dictionary<SocketChannel, Action<byte[]>>();
         private TcpClient _client;
@@ -82,28 +84,42 @@ namespace TALRANIA.SecureMultiSocket
 
         private void Dial(string host, int port, int generation)
         {
-            var client = new TcpClient();
-            try
+            bool dropped = false;
+            while (true)
             {
-                client.Connect(host, port);
-            }
-            catch (SocketException)
-            {
-                client.Close();
-                return;
-            }
-            lock (_lock)
-            {
-                if (generation != _generation)
+                if (dropped)
+                {
+                    Thread.Sleep(RedialInterval);
+                    lock (_lock)
+                        if (generation != _generation)
+                            return;
+                }
+                var client = new TcpClient();
+                try
+                {
+                    client.Connect(host, port);
+                }
+                catch (SocketException)
                 {
                     client.Close();
+                    if (dropped)
+                        continue;
                     return;
                 }
-                _client = client;
-                _stream = client.GetStream();
+                lock (_lock)
+                {
+                    if (generation != _generation)
+                    {
+                        client.Close();
+                        return;
+                    }
+                    _client = client;
+                    _stream = client.GetStream();
+                }
+                OnConnected?.Invoke(this, new ConnectedEventArgs());
+                Read(client.GetStream(), generation);
+                dropped = true;
             }
-            OnConnected?.Invoke(this, new ConnectedEventArgs());
-            Read(client.GetStream(), generation);
         }
 
         private void Read(NetworkStream stream, int generation)
