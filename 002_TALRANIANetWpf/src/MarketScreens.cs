@@ -271,7 +271,11 @@ namespace TALRANIA.Net.Wpf
             tbStockName.Text = row != null ? row.StockName : "";
         }
 
-        /// <summary>Fills the combo from Stock once and listens to the live trades.</summary>
+        /// <summary>
+        /// Fills the combo from Stock once and listens to the live trades, through IqpInfoComm's
+        /// counted interest: App.interestLivetrade, which WS06.OpenLivetrade reads, counts the
+        /// Live Trade panes alone.
+        /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             if (listening || App.DSetTALRANIA == null) return;
@@ -285,7 +289,7 @@ namespace TALRANIA.Net.Wpf
                 settingCombo = false;
             }
             App.DSetTALRANIA.OnOneDataLiveTrade += DSetTALRANIA_OnOneDataLiveTrade;
-            App.InterestingLivetrade();
+            App.IqpInfoComm?.InterestingOnLiveTrade();
         }
 
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
@@ -293,7 +297,7 @@ namespace TALRANIA.Net.Wpf
             // A tab switch in ComboLayout unloads the control too; what was collected stays.
             if (!listening) return;
             listening = false;
-            App.DeinterestingLivetrade();
+            App.IqpInfoComm?.DeinterestingOnLiveTrade();
             App.DSetTALRANIA.OnOneDataLiveTrade -= DSetTALRANIA_OnOneDataLiveTrade;
         }
 

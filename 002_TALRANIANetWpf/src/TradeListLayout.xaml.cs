@@ -28,9 +28,8 @@ namespace TALRANIA.Net.Wpf
             cboClient.SelectedIndex = 0;
 
             App.DSetTALRANIA.OnMIAllTradeList += DSetTALRANIA_OnMIAllTradeList;
-            // Shows what is held at once; the list replaces it when the reply arrives. The first
-            // request after log on can be answered "You are not logged on to this server." instead,
-            // which makes App log on to MI again; Refresh then brings the list.
+            App.DSetTALRANIA.OnRTOrderChangedData += DSetTALRANIA_OnRTOrderChangedData;
+            // Shows what is held at once; the list replaces it when the reply arrives.
             Filter();
             App.RequestAllRTTradeData("0");
         }
@@ -40,12 +39,20 @@ namespace TALRANIA.Net.Wpf
             if (App.DSetTALRANIA == null) return;
 
             App.DSetTALRANIA.OnMIAllTradeList -= DSetTALRANIA_OnMIAllTradeList;
+            App.DSetTALRANIA.OnRTOrderChangedData -= DSetTALRANIA_OnRTOrderChangedData;
             App.TradeList--;
         }
 
         private void DSetTALRANIA_OnMIAllTradeList(object sender, EventArgs e)
         {
             Filter();
+        }
+
+        /// <summary>A matched order made a trade: the list is asked for again.</summary>
+        private void DSetTALRANIA_OnRTOrderChangedData(object sender, S21DSet.RTOrderChangedEventArgs e)
+        {
+            if (e.Status == "M")
+                App.RequestAllRTTradeData("0");
         }
 
         /// <summary>

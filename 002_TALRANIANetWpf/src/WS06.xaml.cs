@@ -261,8 +261,8 @@ namespace TALRANIA.Net.Wpf
         #region Livetrade, Orderbook
         public void OpenLivetrade(double x = 0, double y = 0)
         {
-            // Returns without opening anything when App.interestLivetrade is 1 or more, so the
-            // default layout can end up with no live trade window.
+            // Returns without opening anything when App.interestLivetrade is 1 or more, that is
+            // while a live trade window is open.
             if (App.interestLivetrade >= 1)
                 return;
 

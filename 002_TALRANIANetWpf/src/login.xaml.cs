@@ -345,6 +345,17 @@ namespace TALRANIA.Net.Wpf
             App.ProgramState = App.eProgramState.eStStop;
             Close();
         }
+
+        /// <summary>
+        /// Closed any other way (Alt+F4, the taskbar) before the log on went through, the app
+        /// stops as the X makes it stop.
+        /// </summary>
+        protected override void OnClosed(EventArgs e)
+        {
+            base.OnClosed(e);
+            if (App.ProgramState != App.eProgramState.eStRun)
+                App.ProgramState = App.eProgramState.eStStop;
+        }
         private void txtPassword_PasswordChanged(object sender, RoutedEventArgs e)
         {
             // Only the box with focus pushes its text to the other. This stops the two change
