@@ -7,7 +7,7 @@ using TALRANIA.ProtocolFraming.RemoteTrading;
 
 namespace BrokerServer
 {
-    /// <summary>An order of this run. Open ("O") until it is matched ("M") or withdrawn ("W").</summary>
+    /// <summary>An order of this run. Open ("O") until it is matched ("M") or withdrawn ("W"); "R" if refused.</summary>
     internal class Order
     {
         public int OrderId { get; set; }
@@ -171,6 +171,18 @@ namespace BrokerServer
             return _seed.Clients.FirstOrDefault(c => string.Equals(c.Id, id, StringComparison.OrdinalIgnoreCase));
         }
 
+        public SeedUser FindUser(string id)
+        {
+            return _seed.Users.FirstOrDefault(u => string.Equals(u.Id, id, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>The clients a user trades for: a seed user's own, every client for any other user.</summary>
+        public List<Client> ClientsOf(string userId)
+        {
+            SeedUser user = FindUser(userId);
+            return user == null ? _seed.Clients : _seed.Clients.Where(c => user.Clients.Contains(c.Id, StringComparer.OrdinalIgnoreCase)).ToList();
+        }
+
         public Order FindOrder(string id)
         {
             if (!int.TryParse(id, NumberStyles.None, CultureInfo.InvariantCulture, out int orderId))
@@ -200,6 +212,31 @@ namespace BrokerServer
                 LotInShare = request.LotInShare,
                 InvestorType = string.IsNullOrEmpty(request.InvestorType) ? client.Nationality : request.InvestorType,
                 BasketOrder = request.BasketOrder == "1" ? "Y" : "N",
+                LastUpdate = now.ToString("HH:mm:ss", CultureInfo.InvariantCulture)
+            };
+            _orders.Add(order);
+            return order;
+        }
+
+        /// <summary>A new order refused: kept as rejected ("R") under an order id of its own, as it was sent.</summary>
+        public Order AddRejected(RTOrderSaveDataRequest request, DateTime now)
+        {
+            Num.TryParse(request.OrderPrice, out decimal price);
+            Num.TryParse(request.OrderLot, out decimal lots);
+            var order = new Order
+            {
+                OrderId = _nextOrderId++,
+                ClientOrderId = request.ClientOrderId,
+                BoardId = request.BoardId,
+                MarketId = request.MarketId,
+                BuySell = request.BuySell,
+                StockId = request.StockId,
+                ClientId = request.ClientId,
+                Price = price,
+                Lots = (int)Math.Min(Math.Max(decimal.Truncate(lots), 0), int.MaxValue),
+                LotSize = FindStock(request.StockId)?.LotSize ?? 0,
+                Status = "R",
+                EntryTime = now.ToString("HH:mm:ss", CultureInfo.InvariantCulture),
                 LastUpdate = now.ToString("HH:mm:ss", CultureInfo.InvariantCulture)
             };
             _orders.Add(order);
@@ -428,7 +465,8 @@ namespace BrokerServer
 
         /// <summary>
         /// A top-20 ranking: F frequency, V volume, A value, G gainers and L losers by percent
-        /// change, B brokers by the value they traded in this run. Null for another type.
+        /// change, B brokers by the value they traded today (the seed's earlier trades and this
+        /// run's). Null for another type.
         /// </summary>
         public Top20FrameData Top20(EnumTop20Type type)
         {
@@ -486,6 +524,15 @@ namespace BrokerServer
         private Dictionary<string, decimal> BrokerValues()
         {
             var values = new Dictionary<string, decimal>();
+            foreach (EarlierTrade trade in _seed.Trades)
+            {
+                decimal amount = trade.Price * trade.Lots * (FindStock(trade.Stock)?.LotSize ?? 0);
+                foreach (string broker in new[] { trade.Buyer, trade.Seller })
+                {
+                    values.TryGetValue(broker, out decimal value);
+                    values[broker] = value + amount;
+                }
+            }
             foreach (Trade trade in _trades)
             {
                 foreach (string broker in new[] { _seed.HouseBroker, trade.CounterpartBroker })

@@ -33,8 +33,6 @@ namespace BrokerServer
         private readonly Decoder _armDecoder = Encoding.UTF8.GetDecoder();
         private readonly StringBuilder _arm = new StringBuilder();
 
-        private bool _miLoggedOn;
-
         public Session(StandInServer server, TcpClient client, int id)
         {
             _server = server;
@@ -203,7 +201,6 @@ namespace BrokerServer
                         Log("MI LogOn user=" + logOn.UserId + " terminal=" + logOn.TerminalId);
                         if (_rtUser != null && string.Equals(_rtUser, logOn.UserId, StringComparison.OrdinalIgnoreCase))
                         {
-                            _miLoggedOn = true;
                             SendMi(new MILogOnReply { UserId = logOn.UserId, Status = "1", Reason = "MI login success" });
                         }
                         else
@@ -227,14 +224,16 @@ namespace BrokerServer
             });
         }
 
+        /// <summary>The trades of the user's own clients; MI counts as logged on once RT is, as the app's login window logs on to RT only.</summary>
         private void SendAllTrades()
         {
-            if (!_miLoggedOn)
+            if (_rtUser == null)
             {
                 SendMi(new MIMessage { Message = "You are not logged on to this server." });
                 return;
             }
-            foreach (Trade trade in Market.Trades)
+            List<Trade> trades = Market.Trades.Where(t => OwnClient(t.ClientId) != null).ToList();
+            foreach (Trade trade in trades)
             {
                 SendMi(new MITradeData
                 {
@@ -251,7 +250,7 @@ namespace BrokerServer
                     Amount = Num.Text(trade.Amount)
                 });
             }
-            SendMi(new MIListEnd { ListType = Num.Text(MIProtocol.TradeData), Total = Num.Text(Market.Trades.Count) });
+            SendMi(new MIListEnd { ListType = Num.Text(MIProtocol.TradeData), Total = Num.Text(trades.Count) });
         }
 
         // ---- ARM channel: smart-order bots, logged only ----

@@ -11,6 +11,9 @@ namespace BrokerServer
         private readonly Dictionary<string, HashSet<EnumQuoteFieldIdCode>> _quoteInterests =
             new Dictionary<string, HashSet<EnumQuoteFieldIdCode>>(StringComparer.OrdinalIgnoreCase);
 
+        // The codes this connection asked the best-quote order book of.
+        private readonly HashSet<string> _bookInterests = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+
         /// <summary>True while the client wants every trade as an IQP trade frame.</summary>
         public bool LiveTrade { get; private set; }
 
@@ -23,11 +26,17 @@ namespace BrokerServer
             return _quoteInterests.Keys.Where(code => Market.ResolveStock(code) == stock).ToList();
         }
 
-        /// <summary>Sends the new session name, once this connection has had the first one.</summary>
+        /// <summary>
+        /// Sends the new session name, once this connection has had the first one, then the index
+        /// quotes it watches again, so that the index strip shows the new name.
+        /// </summary>
         public void UpdateTradingSession(string name)
         {
-            if (SentSessionName != null && SentSessionName != name)
-                SendControl(name);
+            if (SentSessionName == null || SentSessionName == name)
+                return;
+            SendControl(name);
+            foreach (string code in _quoteInterests.Keys.Where(c => Market.FindIndex(c) != null).ToList())
+                SendQuote(Market.Quote(code));
         }
 
         private void SendControl(string name)
@@ -124,9 +133,22 @@ namespace BrokerServer
                     Log("IQP no order book for unknown stock " + code);
                     return;
                 }
-                SendIqp(_iqp.CreateFrame(Market.Book(stock, code, true)));
-                SendIqp(_iqp.CreateFrame(Market.Book(stock, code, false)));
+                _bookInterests.Add(code);
+                SendBook(stock, code);
             });
+        }
+
+        /// <summary>The stock's book again, under each code this connection asked it by.</summary>
+        public void SendBooks(Stock stock)
+        {
+            foreach (string code in _bookInterests.Where(c => Market.ResolveStock(c) == stock).ToList())
+                SendBook(stock, code);
+        }
+
+        private void SendBook(Stock stock, string code)
+        {
+            SendIqp(_iqp.CreateFrame(Market.Book(stock, code, true)));
+            SendIqp(_iqp.CreateFrame(Market.Book(stock, code, false)));
         }
 
         private void OnRequestTop20(object sender, RequestTop20EventArgs e)

@@ -10,8 +10,8 @@ namespace BrokerServer
     internal partial class Session
     {
         private string _rtUser;
+        private string _rtTerminal;
         private string _rtPassword;
-        private string _pin;
 
         private void OnRtFrame(object sender, NewFrameEventArgs e)
         {
@@ -20,7 +20,8 @@ namespace BrokerServer
             {
                 Log("RT " + Describe(request));
                 bool open = request is RTLogOnData || request is RTCheckConnectData
-                    || request is RTAllStockRequest || request is RTAllBoardRequest;
+                    || request is RTAllStockRequest || request is RTAllBoardRequest
+                    || request is RTChangePasswordRequest r && Market.FindUser(r.UserId)?.Expired == true;
                 if (_rtUser == null && !open)
                 {
                     SendRtMessage("You are not logged on to this server.");
@@ -100,10 +101,10 @@ namespace BrokerServer
                     SendRt(new RTBrokerInterfaceData { DefaultMaxOrderLot = Market.Seed.DefaultMaxOrderLot });
                     break;
                 case RTAllClientRequest:
-                    SendList(Market.Seed.Clients.Select(ClientRow), RTProtocol.ClientData);
+                    SendList(Market.ClientsOf(_rtUser).Select(ClientRow), RTProtocol.ClientData);
                     break;
                 case RTAllOrderRequest:
-                    SendList(Market.Orders.Select(o => o.Fill(new RTOrderData())), RTProtocol.OrderData);
+                    SendList(Market.Orders.Where(o => OwnClient(o.ClientId) != null).Select(o => o.Fill(new RTOrderData())), RTProtocol.OrderData);
                     break;
                 case RTOrderSaveDataRequest r:
                     SaveOrder(r);
@@ -145,16 +146,24 @@ namespace BrokerServer
             }
         }
 
+        /// <summary>A seed user's password is checked (and refused while expired); any other user id needs a non-empty one.</summary>
         private void LogOn(RTLogOnData request)
         {
-            if (string.IsNullOrEmpty(request.UserId) || string.IsNullOrEmpty(request.Password))
+            SeedUser seedUser = Market.FindUser(request.UserId);
+            if (string.IsNullOrEmpty(request.UserId) || string.IsNullOrEmpty(request.Password) || seedUser != null && request.Password != seedUser.Password)
             {
                 SendRt(new RTLogOnDenied { UserId = request.UserId, Reason = "Invalid user ID or password" });
                 return;
             }
+            if (seedUser != null && seedUser.Expired)
+            {
+                SendRt(new RTLogOnDenied { UserId = request.UserId, Reason = "Your password has expired: change it, then log on with the new one" });
+                return;
+            }
+            _server.TellDuplicateLogOn(this, request.UserId, request.TerminalId);
             _rtUser = request.UserId;
+            _rtTerminal = request.TerminalId;
             _rtPassword = request.Password;
-            _pin = null;
             SendRt(new RTLogOnAccepted { UserId = request.UserId, Reason = "Login success" });
 
             var user = new RTUserData { UserID = request.UserId };
@@ -167,7 +176,7 @@ namespace BrokerServer
         {
             if (!string.IsNullOrEmpty(request.PIN) && string.Equals(request.UserId, _rtUser, StringComparison.OrdinalIgnoreCase))
             {
-                _pin = request.PIN;
+                _server.Pins[_rtUser] = request.PIN;
                 SendRt(new RTLogOnPinAccepted { UserId = request.UserId, Reason = "PIN accepted" });
             }
             else
@@ -176,10 +185,17 @@ namespace BrokerServer
             }
         }
 
+        /// <summary>A seed user's new password (an expired one's before log on) holds for its next log ons.</summary>
         private void ChangePassword(RTChangePasswordRequest request)
         {
-            if (request.OldPassword == _rtPassword && !string.IsNullOrEmpty(request.NewPassword))
+            SeedUser seedUser = Market.FindUser(_rtUser ?? request.UserId);
+            if (request.OldPassword == (seedUser?.Password ?? _rtPassword) && !string.IsNullOrEmpty(request.NewPassword))
             {
+                if (seedUser != null)
+                {
+                    seedUser.Password = request.NewPassword;
+                    seedUser.Expired = false;
+                }
                 _rtPassword = request.NewPassword;
                 SendRtMessage("Change Password SUCCESS");
             }
@@ -191,9 +207,9 @@ namespace BrokerServer
 
         private void ChangePin(RTChangePinRequest request)
         {
-            if (_pin != null && request.OldPin == _pin && !string.IsNullOrEmpty(request.NewPin))
+            if (_server.Pins.TryGetValue(_rtUser, out string pin) && request.OldPin == pin && !string.IsNullOrEmpty(request.NewPin))
             {
-                _pin = request.NewPin;
+                _server.Pins[_rtUser] = request.NewPin;
                 SendRtMessage("Change PIN SUCCESS");
             }
             else
@@ -266,9 +282,29 @@ namespace BrokerServer
             };
         }
 
+        /// <summary>
+        /// Sends another live connection of this user, logged on from another terminal, the
+        /// duplicate-login message App reads: split on CR, the user id in field 1, the new
+        /// terminal in field 2, the time in field 3 and the text in field 4.
+        /// </summary>
+        public void TellDuplicateLogOn(string userId, string terminalId)
+        {
+            if (Dead || !string.Equals(_rtUser, userId, StringComparison.OrdinalIgnoreCase) || _rtTerminal == terminalId)
+                return;
+            Log("duplicate log on of " + userId + " from " + terminalId);
+            SendRtMessage("[999]\r" + userId + "\r" + terminalId + "\r" + DateTime.Now.ToString("HH:mm:ss", CultureInfo.InvariantCulture)
+                + "\rYou already login with same user ID on another terminal");
+        }
+
+        /// <summary>A client the logged-on user trades for (Market.ClientsOf); null for any other.</summary>
+        private Client OwnClient(string clientId)
+        {
+            return Market.ClientsOf(_rtUser).FirstOrDefault(c => string.Equals(c.Id, clientId, StringComparison.OrdinalIgnoreCase));
+        }
+
         private void WithClient(string clientId, Action<Client> action)
         {
-            Client client = Market.FindClient(clientId);
+            Client client = OwnClient(clientId);
             if (client == null)
                 SendRtMessage("Unknown client " + clientId);
             else
@@ -308,34 +344,42 @@ namespace BrokerServer
 
         private void SaveOrder(RTOrderSaveDataRequest request)
         {
-            Client client = Market.FindClient(request.ClientId);
+            bool isNew = string.IsNullOrEmpty(request.OrderId) || request.OrderId == "0";
+            bool amend = !isNew && (request.SaveStatus == "A" || request.SaveStatus == "a");
+            // A refused new order comes back as an order change with status "R", then the reason.
+            void Refuse(string reason)
+            {
+                if (!amend)
+                    SendRt(Market.AddRejected(request, DateTime.Now).Fill(new RTOrderChanged()));
+                SendRtMessage(reason);
+            }
+            Client client = OwnClient(request.ClientId);
             if (client == null)
             {
-                SendRtMessage("Order rejected: unknown client " + request.ClientId);
+                Refuse("Order rejected: unknown client " + request.ClientId);
                 return;
             }
             Stock stock = Market.FindStock(request.StockId);
             if (stock == null)
             {
-                SendRtMessage("Order rejected: unknown stock " + request.StockId);
+                Refuse("Order rejected: unknown stock " + request.StockId);
                 return;
             }
             if (!Num.TryParse(request.OrderPrice, out decimal price) || price <= 0)
             {
-                SendRtMessage("Order rejected: invalid price " + request.OrderPrice);
+                Refuse("Order rejected: invalid price " + request.OrderPrice);
                 return;
             }
             if (!Num.TryParse(request.OrderLot, out decimal lotValue) || lotValue <= 0 || lotValue != decimal.Truncate(lotValue) || lotValue > int.MaxValue)
             {
-                SendRtMessage("Order rejected: invalid lot " + request.OrderLot);
+                Refuse("Order rejected: invalid lot " + request.OrderLot);
                 return;
             }
             int lots = (int)lotValue;
             DateTime now = DateTime.Now;
 
             Order order;
-            bool isNew = string.IsNullOrEmpty(request.OrderId) || request.OrderId == "0";
-            if (!isNew && (request.SaveStatus == "A" || request.SaveStatus == "a"))
+            if (amend)
             {
                 order = Market.FindOrder(request.OrderId);
                 if (order == null || !order.IsOpen)
@@ -351,12 +395,12 @@ namespace BrokerServer
             {
                 if (request.BuySell != "B" && request.BuySell != "S")
                 {
-                    SendRtMessage("Order rejected: unknown side " + request.BuySell);
+                    Refuse("Order rejected: unknown side " + request.BuySell);
                     return;
                 }
                 if ((request.BuySell == "B" ? stock.SuspendBuy : stock.SuspendSell) == "1")
                 {
-                    SendRtMessage("Order rejected: " + stock.Id + " is suspended for " + (request.BuySell == "B" ? "buy" : "sell"));
+                    Refuse("Order rejected: " + stock.Id + " is suspended for " + (request.BuySell == "B" ? "buy" : "sell"));
                     return;
                 }
                 order = Market.AddOrder(request, client, stock, price, lots, now);
@@ -382,6 +426,7 @@ namespace BrokerServer
                 SendRt(order.Fill(new RTOrderChanged()));
                 _server.PushTrade(trade);
             }
+            _server.PushBook(Market.FindStock(order.StockId));
         }
 
         private void WithdrawOrder(RTOrderWithdrawData request)
@@ -395,6 +440,7 @@ namespace BrokerServer
             order.Status = "W";
             order.LastUpdate = DateTime.Now.ToString("HH:mm:ss", CultureInfo.InvariantCulture);
             SendRt(order.Fill(new RTOrderChanged()));
+            _server.PushBook(Market.FindStock(order.StockId));
         }
     }
 }

@@ -30,6 +30,9 @@ namespace BrokerServer
 
         internal Market Market { get; }
 
+        /// <summary>The PIN of each user's PIN session; a log on of the same user keeps it.</summary>
+        internal Dictionary<string, string> Pins { get; } = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
         /// <summary>Starts listening on IPAddress.Loopback (port 0: any free port); returns the bound port.</summary>
         public int Start(int port)
         {
@@ -124,6 +127,24 @@ namespace BrokerServer
                     session.SendTrade(frame);
             }
             _sessions.RemoveAll(s => s.Dead);
+        }
+
+        /// <summary>
+        /// After an order is saved, amended, withdrawn or matched (caller holds Sync): both sides
+        /// of the stock's best-quote order book to every connection that asked for that book.
+        /// </summary>
+        internal void PushBook(Stock stock)
+        {
+            foreach (Session session in _sessions)
+                session.SendBooks(stock);
+            _sessions.RemoveAll(s => s.Dead);
+        }
+
+        /// <summary>After a log on (caller holds Sync): tells the user's other connections.</summary>
+        internal void TellDuplicateLogOn(Session from, string userId, string terminalId)
+        {
+            foreach (Session session in _sessions.Where(s => s != from))
+                session.TellDuplicateLogOn(userId, terminalId);
         }
 
         /// <summary>Once a second: tells the connections when the trading session changes.</summary>

@@ -80,6 +80,7 @@ namespace TALRANIA.Tests
             Assert.Equal("BBCA", matched.Stock);
             Assert.Equal(2, client.DSet.Order.Count);
 
+            // Logged on to RT only, as the login window does: the MI trade list is answered all the same.
             client.MInfoComm.RequestAllRTTradeData(client.DSet.LoginData.UserId, "4", "", "0");
             client.Pump(() => tradeList, "the trade list");
             var trade = client.DSet.RT_Trade.Single();

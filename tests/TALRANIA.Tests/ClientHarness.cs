@@ -82,7 +82,7 @@ namespace TALRANIA.Tests
             }
         }
 
-        /// <summary>Logs on as App.Relogin does (RT, then MI) and waits for the RT answer.</summary>
+        /// <summary>Logs on as the login window's SendLogin does (RT only) and waits for the answer.</summary>
         public void LogOn(string user = "USER1", string password = "secret")
         {
             bool done = false;
@@ -95,9 +95,18 @@ namespace TALRANIA.Tests
             {
                 UserId = user, Password = password, TerminalId = DSet.LoginData.TerminalId, TradingChannel = "1", Version = "1.0.0.0"
             }));
-            AllComm.SendDataMI(new MIFraming().CreateFrame(new MIDataLogOn { UserId = user, TerminalId = DSet.LoginData.TerminalId }));
             Pump(() => done, "OnLoginData");
             DSet.OnLoginData -= handler;
+        }
+
+        /// <summary>Sends App.Relogin's log ons (RT, then MI) from LoginData, as after every reconnect.</summary>
+        public void Relogin()
+        {
+            AllComm.SendDataRT(new RemoteTradingFraming().CreateFrame(new RTLogOnData
+            {
+                UserId = DSet.LoginData.UserId, Password = DSet.LoginData.Password, TerminalId = DSet.LoginData.TerminalId, TradingChannel = "1", Version = "1.0.0.0"
+            }));
+            AllComm.SendDataMI(new MIFraming().CreateFrame(new MIDataLogOn { UserId = DSet.LoginData.UserId, TerminalId = DSet.LoginData.TerminalId }));
         }
 
         /// <summary>Downloads the stock list and the user's clients, as Login and PortfolioLoader do.</summary>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using TALRANIA.Net.Data;
 using TALRANIA.ProtocolFraming.RemoteTrading;
 using Xunit;
@@ -54,6 +55,30 @@ namespace TALRANIA.Tests
 
             Assert.Equal("USER1", denied.Data.UserId);
             Assert.Equal("USER1", accepted.Data.UserId);
+        }
+
+        [Fact]
+        public void PinSessionOutlivesAReconnectAndReloginSoChangePinTakesTheOldPin()
+        {
+            using var client = new ClientHarness();
+            client.LogOn();
+            bool pinAccepted = false;
+            var messages = new List<string>();
+            client.DSet.OnLogPinAccepted += (s, e) => pinAccepted = true;
+            client.DSet.OnMessage += (s, e) => messages.Add(e.Message);
+            client.AllComm.SendDataRT(new RemoteTradingFraming().CreateFrame(new RTLogOnPin { UserId = client.DSet.LoginData.UserId, PIN = "123456" }));
+            client.Pump(() => pinAccepted, "OnLogPinAccepted");
+
+            // After a reconnect App.AllComm_OnConnected sends App.Relogin's log ons but not the PIN.
+            client.AllComm.Disconnect();
+            client.Connect();
+            client.Relogin();
+            // As ChangePIN.BtnOK_Click; App.DSetTALRANIA_OnMessage shows the reply that names the PIN.
+            client.RTradeComm.RequestChangePin(client.DSet.LoginData.UserId, "123456", "654321");
+            client.Pump(() => messages.Count > 0, "the Change PIN reply");
+
+            Assert.Contains("PIN", messages.Single().ToUpper());
+            Assert.Contains("SUCCESS", messages.Single().ToUpper());
         }
 
         [Fact]
