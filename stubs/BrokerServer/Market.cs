@@ -218,8 +218,8 @@ namespace BrokerServer
             return order;
         }
 
-        /// <summary>A new order refused: kept as rejected ("R") under an order id of its own, as it was sent.</summary>
-        public Order AddRejected(RTOrderSaveDataRequest request, DateTime now)
+        /// <summary>A new order refused: rejected ("R") under an order id of its own, as it was sent, and kept in the order list when keep is set.</summary>
+        public Order AddRejected(RTOrderSaveDataRequest request, DateTime now, bool keep)
         {
             Num.TryParse(request.OrderPrice, out decimal price);
             Num.TryParse(request.OrderLot, out decimal lots);
@@ -239,7 +239,8 @@ namespace BrokerServer
                 EntryTime = now.ToString("HH:mm:ss", CultureInfo.InvariantCulture),
                 LastUpdate = now.ToString("HH:mm:ss", CultureInfo.InvariantCulture)
             };
-            _orders.Add(order);
+            if (keep)
+                _orders.Add(order);
             return order;
         }
 

@@ -346,14 +346,15 @@ namespace BrokerServer
         {
             bool isNew = string.IsNullOrEmpty(request.OrderId) || request.OrderId == "0";
             bool amend = !isNew && (request.SaveStatus == "A" || request.SaveStatus == "a");
-            // A refused new order comes back as an order change with status "R", then the reason.
+            Client client = OwnClient(request.ClientId);
+            // A refused new order comes back as an order change with status "R", then the reason;
+            // it stays in the order list only when the client is the user's own.
             void Refuse(string reason)
             {
                 if (!amend)
-                    SendRt(Market.AddRejected(request, DateTime.Now).Fill(new RTOrderChanged()));
+                    SendRt(Market.AddRejected(request, DateTime.Now, client != null).Fill(new RTOrderChanged()));
                 SendRtMessage(reason);
             }
-            Client client = OwnClient(request.ClientId);
             if (client == null)
             {
                 Refuse("Order rejected: unknown client " + request.ClientId);
