@@ -18,6 +18,15 @@ namespace BrokerServer
             var server = new StandInServer();
             int bound = server.Start(port);
             Console.WriteLine("BrokerServer stand-in listening on 127.0.0.1:" + bound);
+            try
+            {
+                WebServer.Start(server);
+                Console.WriteLine("Web stand-in on https://127.0.0.1:443 (trading, reports, portal .example) and http://127.0.0.1:80 (vendor-ip.example)");
+            }
+            catch (Exception ex)
+            {
+                Console.Error.WriteLine("Web stand-in not started: " + ex.Message);
+            }
 
             // Runs until the process is stopped; a closed stdin does not end it.
             new ManualResetEvent(false).WaitOne();
