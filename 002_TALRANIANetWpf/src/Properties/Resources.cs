@@ -7,7 +7,8 @@ namespace TALRANIA.Net.Wpf.Properties
     /// </summary>
     internal static class Resources
     {
-        // Blank placeholders (a silent WAV, gzip'd empty zips): the real files are not in the repository.
+        // match.wav and Hei5.exe.WebView2.zip.gz are blank placeholders (a silent WAV, a gzip'd empty
+        // zip): the real files are not in the repository. runtimes.zip.gz is real (see README).
 
         private static Stream Open(string name) =>
             typeof(Resources).Assembly.GetManifestResourceStream("TALRANIA.Net.Wpf.Resources." + name);
@@ -34,7 +35,8 @@ namespace TALRANIA.Net.Wpf.Properties
         public static byte[] Hei5_exe_WebView2_zip => ReadAll("Hei5.exe.WebView2.zip.gz");
 
         /// <summary>
-        /// A gzip'd zip of the runtimes folder; login.xaml.cs unpacks it through App.ExtractFile.
+        /// A gzip'd zip of the runtimes folder (runtimes/win-*/native/WebView2Loader.dll of the
+        /// Microsoft.Web.WebView2 package); login.xaml.cs unpacks it through App.ExtractFile.
         /// </summary>
         public static byte[] runtimes_zip => ReadAll("runtimes.zip.gz");
     }
