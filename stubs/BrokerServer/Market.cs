@@ -399,7 +399,7 @@ namespace BrokerServer
             return levels.Count > 0 ? Num.Text(levels[0][column]) : "0";
         }
 
-        private static decimal Percent(decimal change, decimal previous)
+        internal static decimal Percent(decimal change, decimal previous)
         {
             return previous == 0 ? 0 : Math.Round(change / previous * 100, 2);
         }
@@ -517,7 +517,7 @@ namespace BrokerServer
                 .Select(s => new KeyValuePair<string, string>(s.Id, text(key(s)))).ToList();
         }
 
-        private static decimal Change(Stock stock)
+        internal static decimal Change(Stock stock)
         {
             return Percent(stock.Last - stock.PrevClose, stock.PrevClose);
         }

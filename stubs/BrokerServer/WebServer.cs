@@ -215,7 +215,7 @@ namespace BrokerServer
         private (int, string, string) HeatMapPage()
         {
             var body = new StringBuilder("<table><tr><th>Stock</th><th>Name</th><th>Last</th><th>Change</th><th>Change %</th></tr>");
-            foreach (Stock stock in Market.Seed.Stocks.OrderByDescending(s => s.PrevClose == 0 ? 0 : (s.Last - s.PrevClose) / s.PrevClose))
+            foreach (Stock stock in Market.Seed.Stocks.OrderByDescending(Market.Change))
             {
                 decimal change = stock.Last - stock.PrevClose;
                 string colour = change > 0 ? "#b6e3b6" : change < 0 ? "#f2b8b8" : "#e0e0e0";
@@ -322,6 +322,6 @@ namespace BrokerServer
         private static string P(string text) => "<p>" + E(text) + "</p>";
         private static string E(string text) => WebUtility.HtmlEncode(text ?? "");
         private static string N(decimal value) => value.ToString("#,0.##", CultureInfo.InvariantCulture);
-        private static string Pct(decimal change, decimal previous) => previous == 0 ? "0.00" : (change / previous * 100).ToString("0.00", CultureInfo.InvariantCulture);
+        private static string Pct(decimal change, decimal previous) => Num.Pct(Market.Percent(change, previous));
     }
 }

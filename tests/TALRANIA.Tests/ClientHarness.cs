@@ -91,10 +91,7 @@ namespace TALRANIA.Tests
             DSet.LoginData.UserId = user;
             DSet.LoginData.Password = password;
             DSet.LoginData.TerminalId = "127.0.0.1|TESTPC^";
-            AllComm.SendDataRT(new RemoteTradingFraming().CreateFrame(new RTLogOnData
-            {
-                UserId = user, Password = password, TerminalId = DSet.LoginData.TerminalId, TradingChannel = "1", Version = "1.0.0.0"
-            }));
+            SendRtLogOn();
             Pump(() => done, "OnLoginData");
             DSet.OnLoginData -= handler;
         }
@@ -102,11 +99,17 @@ namespace TALRANIA.Tests
         /// <summary>Sends App.Relogin's log ons (RT, then MI) from LoginData, as after every reconnect.</summary>
         public void Relogin()
         {
+            SendRtLogOn();
+            AllComm.SendDataMI(new MIFraming().CreateFrame(new MIDataLogOn { UserId = DSet.LoginData.UserId, TerminalId = DSet.LoginData.TerminalId }));
+        }
+
+        /// <summary>The RT log on from LoginData.</summary>
+        private void SendRtLogOn()
+        {
             AllComm.SendDataRT(new RemoteTradingFraming().CreateFrame(new RTLogOnData
             {
                 UserId = DSet.LoginData.UserId, Password = DSet.LoginData.Password, TerminalId = DSet.LoginData.TerminalId, TradingChannel = "1", Version = "1.0.0.0"
             }));
-            AllComm.SendDataMI(new MIFraming().CreateFrame(new MIDataLogOn { UserId = DSet.LoginData.UserId, TerminalId = DSet.LoginData.TerminalId }));
         }
 
         /// <summary>Downloads the stock list and the user's clients, as Login and PortfolioLoader do.</summary>
