@@ -34,7 +34,8 @@ namespace TALRANIA.Tests
                 "IQP|1|0|0;BBCA|24;9000|39;9025\r\n" +
                 "IQP|2|0|BBCA|20261214;093000;17;M;9025;500;YP;D;CC;F;25;9010\r\n" +
                 top20 +
-                "IQP|5|0|BBCA|B|9000;12;3|8975;4;1\r\n");
+                "IQP|5|0|BBCA|B|9000;12;3|8975;4;1\r\n" +
+                framing.CreateFrame(new BestQuoteOrderBookFrameData { Status = "0", Code = "TLKM", OrderBookType = "S" }));
 
             Assert.Equal("SESSION1", Assert.Single(controls).Data);
             var quote = Assert.Single(quotes);
@@ -53,13 +54,17 @@ namespace TALRANIA.Tests
             Assert.Equal("F", t20.Top20Type);
             Assert.Equal("S1", t20.Top1);
             Assert.Equal("S20", t20.Top20);
-            var book = Assert.Single(books);
+            Assert.Equal(2, books.Count);
+            var book = books[0];
             Assert.Equal("BBCA", book.Code);
             Assert.Equal("B", book.OrderBookType);
             Assert.Equal(2, book.BestQuoteOrderBookData.Count);
             Assert.Equal("8975", book.BestQuoteOrderBookData[1].Price);
             Assert.Equal("4", book.BestQuoteOrderBookData[1].Lot);
             Assert.Equal("1", book.BestQuoteOrderBookData[1].NumberOfOrders);
+            // An empty book, as CreateFrame writes it, ends right after its type.
+            Assert.Equal("TLKM", books[1].Code);
+            Assert.Empty(books[1].BestQuoteOrderBookData);
         }
 
         [Fact]
@@ -96,6 +101,10 @@ namespace TALRANIA.Tests
             Feed(framing, framing.CreateFrame(sub));
             Assert.Equal(new[] { "BBCA" }, parsed.StockId);
             Assert.Contains(EnumQuoteFieldIdCode.ET_COL_OFFER_PRICE, parsed.FieldId);
+            // An empty field list, or a trailing ';', adds no field.
+            Feed(framing, "IQP|1|1|TLKM|0|\r\nIQP|1|1|ASII|1|24;\r\n");
+            Assert.Equal(new[] { "ASII" }, parsed.StockId);
+            Assert.Equal(new[] { EnumQuoteFieldIdCode.ET_COL_BID_PRICE }, parsed.FieldId);
 
             var request = new RequestBestQuoteOrderBookFrameData { StockCode = "TLKM" };
             Assert.Equal("IQP|5|TLKM\r\n", framing.CreateFrame(request));

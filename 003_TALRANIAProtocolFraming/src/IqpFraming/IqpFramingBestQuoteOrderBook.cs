@@ -96,12 +96,13 @@ namespace TALRANIA.ProtocolFraming.IqpFraming
         /// <param name="dataByte"></param>
         public bool ProcessStream(char dataByte)
         {
-            // '\r' ends a frame only in these three states. In any other state the partial frame
+            // '\r' ends a frame only in these four states. In any other state the partial frame
             // is dropped with no event.
             if (dataByte == '\r')
             {
                 if (_bestquoteorderbook_state == eReceiveBestQuoteOrderBook.rsBestQuoteOrderBookNumberOfOrders ||
                     _bestquoteorderbook_state == eReceiveBestQuoteOrderBook.rsBestQuoteOrderBookStatus ||
+                    _bestquoteorderbook_state == eReceiveBestQuoteOrderBook.rsBestQuoteOrderBookType ||
                     _bestquoteorderbook_state == eReceiveBestQuoteOrderBook.rsBestQuoteOrderBookPrice)
                 {
                     //it was the end of data frame

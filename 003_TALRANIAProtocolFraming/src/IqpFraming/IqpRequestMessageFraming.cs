@@ -692,14 +692,14 @@ namespace TALRANIA.ProtocolFraming.IqpFraming{
                     break;
 
                 // Each field id must parse as an integer. Convert.ToInt32 throws on non-numeric
-                // text. An empty id parses to 0, because Convert.ToInt32 treats an empty-or-null
-                // string that way only for null, so empty text throws FormatException. The final
+                // text. An empty id (an empty list, or a trailing ';') adds no field. The final
                 // id is committed on '\r' before the event is raised.
                 case eReceiveQuoteState.rsSubscribeField:
 
                     if (dataByte == '\r')
                     {
-                        _SubscribeData.SubscribeField((EnumQuoteFieldIdCode)Convert.ToInt32(_first_field, CultureInfo.InvariantCulture));
+                        if (_first_field != "")
+                            _SubscribeData.SubscribeField((EnumQuoteFieldIdCode)Convert.ToInt32(_first_field, CultureInfo.InvariantCulture));
                         _first_field = "";
 
                         if (OnNewFrame!=null)
@@ -708,8 +708,8 @@ namespace TALRANIA.ProtocolFraming.IqpFraming{
                     }
                     else if (dataByte == ';')
                     {
-                        
-                        _SubscribeData.SubscribeField((EnumQuoteFieldIdCode) Convert.ToInt32(_first_field, CultureInfo.InvariantCulture));
+                        if (_first_field != "")
+                            _SubscribeData.SubscribeField((EnumQuoteFieldIdCode) Convert.ToInt32(_first_field, CultureInfo.InvariantCulture));
                         _first_field = "";
                     }
                     else
@@ -1015,7 +1015,7 @@ namespace TALRANIA.ProtocolFraming.IqpFraming{
                     _fullquotedata[theIndex] = this.QuoteData[i].FieldValue;
                 }
 
-                return new Collection<string>(_fullquotedata);
+                return new Collection<string>(new List<string>(_fullquotedata));
             }
         }
 

@@ -329,9 +329,9 @@ namespace TALRANIA.ProtocolFraming.IqpFraming
                 _fulltop20[17] = this.Top18;
                 _fulltop20[18] = this.Top19;
                 _fulltop20[19] = this.Top20;
-                // The collection wraps the cached array, so a later read of FullTop20 overwrites
-                // what earlier collections show.
-                return new System.Collections.ObjectModel.Collection<string>(_fulltop20);
+                // The collection holds a copy of the cached array, so a later read of FullTop20
+                // leaves what earlier collections show.
+                return new System.Collections.ObjectModel.Collection<string>(new System.Collections.Generic.List<string>(_fulltop20));
             }
         }
 
