@@ -1241,10 +1241,10 @@ namespace TALRANIA.Net.Wpf
                 StockBalance = (order.BuySell == "S") ? Balance : "0",
                 OverLimit = "0",
                 Short = "0",
-                ClientOfficeId = clientRow.OfficeID,
-                SalesId = clientRow.SalesPersonID,
-                DealerId = clientRow.DealerID,
-                ControllerId = clientRow.ControllerID,
+                ClientOfficeId = clientRow?.OfficeID,
+                SalesId = clientRow?.SalesPersonID,
+                DealerId = clientRow?.DealerID,
+                ControllerId = clientRow?.ControllerID,
                 DoneVolume = order.DoneVolume.ToString(),
                 EntryTime = DateTime.Now.ToString("HH:mm:ss"),
                 EntryBy = DSetTALRANIA.LoginData.UserId,
@@ -1252,7 +1252,7 @@ namespace TALRANIA.Net.Wpf
                 SaveStatus = (order.OrderStatus == "B") ? "a" : "A",
                 UserId = DSetTALRANIA.LoginData.UserId,
                 NewClientId = order.ClientID,
-                NewInvestorType = clientRow.Nationality,
+                NewInvestorType = clientRow?.Nationality,
                 NewTradeLimit = TradeLimit,
                 NewOverLimit = "0",
                 Liquidity = GetLiquidity(order.StockID),
@@ -1437,7 +1437,6 @@ namespace TALRANIA.Net.Wpf
                 rt.ExecInst = "FOP:" + Settle;
             else
                 rt.ExecInst = "VP:" + Settle;
-            rt.ExecInst = "";
             AllComm.SendDataRT(_RTframing.CreateFrame(rt));
 
             DSetTALRANIA.AddDataOrder(rt);

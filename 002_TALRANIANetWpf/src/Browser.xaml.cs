@@ -69,18 +69,17 @@ namespace TALRANIA.Net.Wpf
             string url = Intraday.Url + "/CompanyProfile?StockID=AALI&UserID="+App.DSetTALRANIA.LoginData.UserId;
             Navigate(url);
         }
-        public void IncomeStatement()
+        public void IncomeStatement(string code = "AALI")
         {
-            string url = Intraday.Url + "/IncomeStatement?StockID=AALI&UserID=" + App.DSetTALRANIA.LoginData.UserId;
+            string url = Intraday.Url + "/IncomeStatement?StockID=" + code + "&UserID=" + App.DSetTALRANIA.LoginData.UserId;
             Navigate(url);
             
         }
         private void BrowseReport(string url)
         {
-            // Whole seconds since 1970-01-01 by the local clock, minus 25200 (7 × 3600). For
-            // example, a clock reading 1970-01-02 00:00 gives 86400 − 25200 = 61200. The same
-            // string is both hashed and sent as "ep", so the two always match.
-            string epoch = ((Int32)(DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds - (7 * 3600)).ToString()??"";
+            // Whole seconds since 1970-01-01 UTC (Unix time), whatever the local time zone. The
+            // same string is both hashed and sent as "ep", so the two always match.
+            string epoch = ((Int32)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds).ToString()??"";
             string ID = App.DSetTALRANIA.LoginData.UserId;
             string PWD = App.DSetTALRANIA.LoginData.Password;
             // The password passes through S21plus.EncryptHash with itself as both arguments, and
@@ -93,6 +92,7 @@ namespace TALRANIA.Net.Wpf
             byte[] SHAData = Encoding.UTF8.GetBytes(ID + "|" + PWD.ToUpper() + "|" + epoch);
 
             byte[] hashValue = sha.ComputeHash(SHAData);
+            sha.Dispose();
 
             StringBuilder stringBuilder = new StringBuilder();
 

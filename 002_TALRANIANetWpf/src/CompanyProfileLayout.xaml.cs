@@ -22,6 +22,15 @@ namespace TALRANIA.Net.Wpf
         }
 
         /// <summary>
+        /// The stock whose profile is shown; CompanyProfileNew requests it when loaded.
+        /// </summary>
+        public string StockID
+        {
+            get { return profile.StockID; }
+            set { profile.StockID = value; }
+        }
+
+        /// <summary>
         /// CompanyProfileNew fills its stock list and sends the first request in its own Loaded
         /// handler, which never runs for a window that is not shown, so the event is raised on it
         /// here.

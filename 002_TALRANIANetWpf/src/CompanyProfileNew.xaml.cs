@@ -56,9 +56,10 @@ namespace TALRANIA.Net.Wpf
 
             cboStock.ItemsSource = App.DSetTALRANIA.Stock;
             cboStock.DisplayMemberPath = "StockID";
-            // If the list has rows, this fires cboStock_SelectionChanged, which replaces _stockID
-            // with the first stock and sends the request.
-            cboStock.SelectedIndex = 0;
+            // Selects the stock set through StockID, or the first one when none was set or it is
+            // not in the list. If the list has rows, this fires cboStock_SelectionChanged, which
+            // sends the request for the selected stock.
+            cboStock.SelectedIndex = Math.Max(0, App.DSetTALRANIA.Stock.Rows.IndexOf(App.DSetTALRANIA.Stock.FindByStockID(_stockID)));
         }
 
         private void Window_Unloaded(object sender, RoutedEventArgs e)

@@ -31,7 +31,7 @@ namespace TALRANIA.Net.Wpf
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < bright.Length; i++)
             {
-                sb.Append(bright[i].ToString("x"));
+                sb.Append(bright[i].ToString("x2"));
             }
             wbView.Navigate("https://portal.example/hint/ForgetPIN.aspx?uid=" + uid + "&ep=" + pintimestamp.ToString() + "&dg=" + sb.ToString());
         }
@@ -39,7 +39,7 @@ namespace TALRANIA.Net.Wpf
         private long ConvertToTimestamp()
         {
             var startDate = new DateTime(1970, 1, 1, 0, 0, 0);
-            DateTime dt = DateTime.Now;
+            DateTime dt = DateTime.UtcNow;
 
             return (long)(dt - startDate).TotalSeconds;
         }

@@ -7,10 +7,10 @@ namespace TALRANIA.Net.Wpf
     /// </summary>
     public partial class IncomeStatementLayout : UserControl
     {
-        public IncomeStatementLayout()
+        public IncomeStatementLayout(string code = "AALI")
         {
             InitializeComponent();
-            wbView.IncomeStatement();
+            wbView.IncomeStatement(code);
         }
     }
 }

@@ -99,14 +99,20 @@ namespace TALRANIA.Net.Wpf
             }
 
             /// <summary>
-            /// Reading e.Result after DoWork threw rethrows that error, so on any network or HTTP
-            /// failure the callback is never called and the error is only logged. Exceptions thrown
-            /// by the callback itself land in the same catch.
+            /// On any network or HTTP failure (DoWork threw) the error is logged and the callback
+            /// gets the default of T (null), so the caller is not left waiting. Exceptions thrown
+            /// by the callback itself land in the catch.
             /// </summary>
             private void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
             {
                 try
                 {
+                    if (e.Error != null)
+                    {
+                        Console.WriteLine("[IntrD] startRequest Exception " + e.Error.Message);
+                        cbResult(default(T));
+                        return;
+                    }
                     // JSON mode deserializes the body into T.
                     if (isJsonResult)
                         cbResult((T)JsonConvert.DeserializeObject<T>((string)e.Result));
@@ -548,8 +554,8 @@ namespace TALRANIA.Net.Wpf
             if (String.IsNullOrEmpty(filePath)) return;
             try
             {
-                // CreateText overwrites an existing file. Any I/O error is swallowed by the empty
-                // catch, and a file created before the error stays behind.
+                // CreateText overwrites an existing file. Any I/O error is shown to the user, and a
+                // file created before the error stays behind.
                 using (StreamWriter file = File.CreateText(filePath))
                 {
                     file.WriteLine("Historycal Price " + Code);
@@ -593,7 +599,10 @@ namespace TALRANIA.Net.Wpf
                     }
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                App.Message("Export", ex.Message);
+            }
         }
 
         /// <summary>

@@ -53,8 +53,11 @@ namespace TALRANIA.Net.Wpf
         private void Resize()
         {
             // Rows are 16 px high, and one row's height is left for the header. For example, 400
-            // px gives 25 - 1 = 24 rows.
-            MaxRow = (int)(this.ActualHeight / 16) - 1;
+            // px gives 25 - 1 = 24 rows. There is always at least one row, however small the
+            // control. The rows of an earlier load are dropped first, and last with them.
+            MaxRow = Math.Max(1, (int)(this.ActualHeight / 16) - 1);
+            dt.Rows.Clear();
+            last = 0;
             dt.Columns.Clear();
             dt.Columns.Add("Time", typeof(string));
             dt.Columns.Add("Stock", typeof(string));

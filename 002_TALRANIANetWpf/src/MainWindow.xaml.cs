@@ -209,7 +209,7 @@ namespace TALRANIA.Net.Wpf
             // Doubling single quotes keeps the DataTable filter expression well formed when the
             // user id contains an apostrophe.
             string userId = (App.DSetTALRANIA.LoginData.UserId ?? "").Replace("'", "''");
-            RTUserRow[] aUser = (RTUserRow[])App.DSetTALRANIA.RTUser.Select("UserID Like '%" + userId + "%'");
+            RTUserRow[] aUser = (RTUserRow[])App.DSetTALRANIA.RTUser.Select("UserID = '" + userId + "'");
             // If no RTUser row matches yet, StatusUser and the permission flags keep their current
             // values. OnRTInitUserData calls this method again once user data arrives.
             if (aUser.Length == 0) return;
@@ -1253,8 +1253,9 @@ namespace TALRANIA.Net.Wpf
 
         public void OrderTrack(string Stock = "", string Side = "", string Price = "")
         {
-            // Price is passed through doubletryparse before being used as a filter.
-            Price = App.doubletryparse(Price).ToString();
+            // A given price is passed through doubletryparse before being used as a filter; an
+            // empty one stays empty.
+            if (!String.IsNullOrEmpty(Price)) Price = App.doubletryparse(Price).ToString();
             if (theContent.Children.Contains(ws06))
             {
                 if (App.OrderTrack <= 0)

@@ -146,7 +146,7 @@ namespace TALRANIA.Net.Wpf
             if (!ready || cboStock.SelectedIndex < 0) return;
             S21DSet.StockRow stock = App.DSetTALRANIA.Stock[cboStock.SelectedIndex];
             // Warned as QuickOrderLayout warns; CheckOrder refuses the order.
-            if (App.CekSuspendStock(stock.SuspendBuy))
+            if (App.CekSuspendStock(IsBuy ? stock.SuspendBuy : stock.SuspendSell))
                 ShowMessage("", "Stock Already Suspend!!!");
 
             lastStockID = stock.StockID;
@@ -353,10 +353,10 @@ namespace TALRANIA.Net.Wpf
 
         /// <summary>
         /// QuickOrderLayout.CheckOrder's checks and messages, in its order, that OrderEntryLayout and
-        /// QuickOrderMiniLayout share: whole lots and a price above 0, the stock, its suspension,
-        /// then for a buy the margin stocks, the limit and the amount (price x lots x lot size)
-        /// against it, and for a sell the sell suspension, the balance and the lots against it (both
-        /// in lots). Shows the first that fails under the header and returns false.
+        /// QuickOrderMiniLayout share: whole lots and a price above 0, the stock, its suspension for
+        /// the side, then for a buy the margin stocks, the limit and the amount (price x lots x lot
+        /// size) against it, and for a sell the sell suspension, the balance and the lots against it
+        /// (both in lots). Shows the first that fails under the header and returns false.
         /// </summary>
         internal static bool CheckEntry(string header, bool isBuy, string stockID, double price, double lot,
             double lotSize, string clientCategory, double limit, double balance)
@@ -373,7 +373,7 @@ namespace TALRANIA.Net.Wpf
                 App.Message(header, "Security Not Valid!!!", false);
                 return false;
             }
-            if (App.CekSuspendStock(stock.SuspendBuy))
+            if (App.CekSuspendStock(isBuy ? stock.SuspendBuy : stock.SuspendSell))
             {
                 App.Message(header, "Stock Already Suspend!!!", false);
                 return false;

@@ -213,8 +213,8 @@ namespace TALRANIA.Net.Wpf {
                 return;
             #region Filter
             // Counts the active filters. A row is kept only when every active filter matches
-            // (indicator equals counter). All matches are substring tests; price "10" matches 100
-            // and 1050.
+            // (indicator equals counter). The client must match exactly; the other matches are
+            // substring tests, so price "10" matches 100 and 1050.
             int counter = 0;
             bool isStockID = false;
             bool isPrice = false;
@@ -250,7 +250,7 @@ namespace TALRANIA.Net.Wpf {
                     indicator++;
                 if (isPrice && dt.OrderPrice.ToString().Contains(tb_FilterPrice.Text))
                     indicator++;
-                if (isClientID && dt.ClientID.Contains(strClientID))
+                if (isClientID && dt.ClientID == strClientID)
                     indicator++;
                 if (isBuySell && dt.BuySell.Contains(tb_FilterBuySell.Text.ToUpper()))
                     indicator++;
@@ -350,7 +350,9 @@ namespace TALRANIA.Net.Wpf {
         }
 
         private void theGrid_SelectionChanged(object sender, SelectionChangedEventArgs e) {
-            if (theGrid.Items.Count > 0)
+            // A new ItemsSource clears the selection (-1); the last row position is kept for
+            // MoveRowToLastPosition.
+            if (theGrid.Items.Count > 0 && theGrid.SelectedIndex >= 0)
                 index = theGrid.SelectedIndex;
         }
 
@@ -406,12 +408,12 @@ namespace TALRANIA.Net.Wpf {
                         writer.Write(order.EntryTime); writer.Write(',');
                         writer.Write(order.MatchTime); writer.Write(',');
                         writer.Write(order.ClientID); writer.Write(',');
-                        writer.Write(order.Note);
+                        writer.Write("\"" + order.Note.Replace("\"", "\"\"") + "\"");
                         writer.WriteLine();
                     }
                 }
-            } catch {
-
+            } catch (Exception ex) {
+                App.Message("Export", ex.Message);
             }
         }
 

@@ -75,7 +75,9 @@ namespace TALRANIA.Net.Wpf
          if (e.ClientID.ToUpper() != cboClient.Text.ToUpper()) return;
 
          // Balance is shown in whole lots so it can be compared with Total Lot on sell. With a
-         // balance of 1,250 and a lot size of 100, this shows 12.
+         // balance of 1,250 and a lot size of 100, this shows 12. Before a stock is chosen there
+         // is no lot size, and the balance is left as it is.
+         if (lotSize <= 0) return;
          this.txtBalance.Text = Math.Floor(App.doubletryparse(e.Balance) / lotSize).ToString("N0");
       }
 
@@ -105,7 +107,7 @@ namespace TALRANIA.Net.Wpf
          {
             // Suspension is checked again at send, because the stock may have been typed rather
             // than picked.
-            if (App.CekSuspendStock(drStock.SuspendBuy)) 
+            if (App.CekSuspendStock(cboBuySell.Text == "S" ? drStock.SuspendSell : drStock.SuspendBuy)) 
             {               
                App.Message("", "Stock Already Suspend!!!", false);
                return;
@@ -248,7 +250,7 @@ namespace TALRANIA.Net.Wpf
          // the send.
          txtPriceLow.Text = "0";
          txtPriceUp.Text = "0";
-         if (App.CekSuspendStock(drStock.SuspendBuy))
+         if (App.CekSuspendStock(cboBuySell.Text == "S" ? drStock.SuspendSell : drStock.SuspendBuy))
          {            
             App.Message("", "Stock Already Suspend!!!", false);
             return;
@@ -259,7 +261,10 @@ namespace TALRANIA.Net.Wpf
          OB.GetData(drStock.StockID, "RG");
 
          tbStockName.Text = drStock.StockName;
+         // Limit and balance are zeroed and asked again for this stock, so the previous stock's
+         // figures cannot pass the checks in Buy_Click.
          txtLimit.Text = "0";
+         txtBalance.Text = "0";
 
          tbNofitikasi.Text = "";
 
@@ -268,6 +273,7 @@ namespace TALRANIA.Net.Wpf
          tbNofitikasi.ToolTip = drStock.NotifikasiDetail.Trim().Replace('|', ' ');
 
          App.RequestTradeLimit(cboClient.Text, drStock.StockID, "RG");
+         App.RequestStockBalance(cboClient.Text, drStock.StockID, "RG");
       }
 
       private StockRow[] StockNonAccel;

@@ -54,9 +54,10 @@ namespace TALRANIA.Net.Wpf {
 
                 dt.Clear();
                 if (res != null) {
-                    // The lot size comes from the Stock argument. If it is zero or less, ListOrder
+                    // The lot size comes from the Stock argument, or from the reply's stock when an
+                    // order is tracked by its market order ID. If it is zero or less, ListOrder
                     // keeps its default of 1 so the lot divisions never divide by zero.
-                    double lotSize = App.DSetTALRANIA.getLotSize(Stock);
+                    double lotSize = App.DSetTALRANIA.getLotSize(String.IsNullOrEmpty(Stock) ? res.stockID : Stock);
                     int idx = 1;
                     double total = 0;
                     double totalvalue = 0;
@@ -100,6 +101,10 @@ namespace TALRANIA.Net.Wpf {
         private void UserControl_Loaded(object sender, RoutedEventArgs e) {
             cboStock.ItemsSource = App.DSetTALRANIA.Stock;
             cboStock.DisplayMemberPath = "StockID";
+            // Cleared first, so loading the control again does not add the entries twice.
+            cboSide.Items.Clear();
+            cboOrder.Items.Clear();
+            ListIDX_ID.Clear();
             cboSide.Items.Add("Buy (Bid)");
             cboSide.Items.Add("Sell (Offer)");
 

@@ -54,6 +54,8 @@ namespace TALRANIA.Net.Wpf
         {
             if (App.DSetTALRANIA.Client.Count > 0)
             {
+                // Cleared first, so loading the control again keeps one item per client.
+                cboClient.Items.Clear();
                 foreach (var x in App.DSetTALRANIA.Client)
                     cboClient.Items.Add(x.ClientID);
                 // DisplayCash and CalculateEquity read LastClientID, so it is set before they run.

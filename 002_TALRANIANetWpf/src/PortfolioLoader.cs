@@ -24,15 +24,18 @@ namespace TALRANIA.Net.Wpf
             comm = allComm;
             dataSet = dataTerminal; 
             // Subscribed here so a notification arriving before StartGettingPortfolio is still
-            // seen. The handler removes itself after the first call, so only that first
-            // notification is handled.
+            // seen. The handler removes itself after the first call; StartGettingPortfolio
+            // subscribes it again for the reply to its own request.
             dataSet.OnAllClientLastData += dataSet_OnAllClientLastData;
         }
 
         public void StartGettingPortfolio()
         {
-            // Resetting the flag makes QueryPortfolioComponents send a new request.
+            // Resetting the flag makes QueryPortfolioComponents send a new request, whose list
+            // end the handler, subscribed once, then sees.
             _waitlogindata.HasAllClient = false;
+            dataSet.OnAllClientLastData -= dataSet_OnAllClientLastData;
+            dataSet.OnAllClientLastData += dataSet_OnAllClientLastData;
             this.QueryPortfolioComponents();
         }
         #region >>>> query portfolio <<<<

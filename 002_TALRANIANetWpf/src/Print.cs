@@ -154,10 +154,12 @@ namespace TALRANIA.Net.Wpf
             }
             catch (Exception ex)
             {
-                // Any failure is only written to the console. No report is opened, and the part
-                // already written stays on disk.
+                // Any failure is written to the console and shown to the user. The file is
+                // closed; no report is opened, and the part already written stays on disk.
                 Console.WriteLine("Exception GenerateCode = " + ex);
+                if (sr != null) sr.Close();
                 sr = null;
+                App.Message("Print", ex.Message);
             }
         }
         /// <summary>
@@ -209,8 +211,10 @@ namespace TALRANIA.Net.Wpf
 
                     // A group is printed when the price changes or the last row is reached. Rows
                     // are merged only while consecutive rows share the group's price. For example,
-                    // trades at 100 x 5 and 100 x 3 print one row of 100 with 8 lots.
-                    if (i == rows.Length - 1 || TradePrice2 != rows[i].TradePrice)
+                    // trades at 100 x 5 and 100 x 3 print one row of 100 with 8 lots. A last row
+                    // at another price starts a group of its own, printed on a second pass.
+                    bool printed = false;
+                    while (!printed && (i == rows.Length - 1 || TradePrice2 != rows[i].TradePrice))
                     {
                         // The numbering continues from the previous call and the previous client,
                         // because autoNo is a field.
@@ -230,6 +234,8 @@ namespace TALRANIA.Net.Wpf
                         DoWrite("<td style='font-size: 12px;'>" + MarketOrderID2 + "</td>", writer);
                         DoWrite("<td style='font-size: 12px;'>" + CounterPartBrokerID + "</td>", writer);
                         DoWrite("</tr>", writer);
+                        // Done unless this is the last row and it was not in the group just printed.
+                        printed = i < rows.Length - 1 || TradePrice2 == rows[i].TradePrice;
                         // The current row becomes the seed of the next group, so its lot is
                         // counted once, as the start of that group.
                         ClientID = rows[i].ClientID;
@@ -453,7 +459,9 @@ namespace TALRANIA.Net.Wpf
             catch (Exception ex)
             {
                 Console.WriteLine("Exception GenerateCode = " + ex);
+                if (sr != null) sr.Close();
                 sr = null;
+                App.Message("Print", ex.Message);
             }
         }
         /// <summary>
@@ -569,7 +577,9 @@ namespace TALRANIA.Net.Wpf
             catch (Exception ex)
             {
                 Console.WriteLine("Exception GenerateCode = " + ex);
+                if (sr != null) sr.Close();
                 sr = null;
+                App.Message("Print", ex.Message);
             }
         }
 

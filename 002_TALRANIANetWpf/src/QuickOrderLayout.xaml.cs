@@ -86,6 +86,10 @@ namespace TALRANIA.Net.Wpf
             App.DSetTALRANIA.OnCurrentRatio += new EventHandler<CurrentRatioEventArgs>(DSetTALRANIA_OnCurrentRatio);
             App.DSetTALRANIA.OnOrderSaveData += new EventHandler<RTOrderSaveEventArgs>(DSetTALRANIA_OnOrderSaveData);
             App.DSetTALRANIA.OnQuoteDataChanged += new EventHandler<QuoteDataEventArgs>(DSetTALRANIA_OnQuoteDataChanged);
+            // The combos are cleared first, so loading the control again keeps one item per row
+            // and SelectedIndex still indexes the tables.
+            cboClient.Items.Clear();
+            cboStock.Items.Clear();
             if (App.DSetTALRANIA.Client.Count > 0)
             {
                 for (int a = 0; a < App.DSetTALRANIA.Client.Count; a++)
@@ -181,7 +185,7 @@ namespace TALRANIA.Net.Wpf
             // Converts the share balance to whole lots: 2,550 shares at a lot size of 100 gives 25
             // lots. When amending, the selected order's own lots are added back, so the order can
             // be resized up to its current size plus the free balance.
-            if(flagOrder==3)
+            if(flagOrder==3 && cboOrder.SelectedIndex >= 0)
                 txtBalance.Text = (Math.Floor(bal / lotSize) + ListAmendWithdraw[cboOrder.SelectedIndex].Lot).ToString("N0");
             else
                 txtBalance.Text = Math.Floor(bal / lotSize).ToString("N0");
@@ -192,8 +196,8 @@ namespace TALRANIA.Net.Wpf
             // The client match ignores case here, while the balance handler matches exactly.
             if (e.ClientID.ToUpper() != cboClient.Text.ToUpper()) return;
             // When amending, the selected order's amount is added to the limit, in the same way as
-            // the balance above.
-            if (flagOrder == 3)
+            // the balance above. With no order selected, nothing is added.
+            if (flagOrder == 3 && cboOrder.SelectedIndex >= 0)
                 txtLimit.Text = (App.doubletryparse(e.TradeLimit) + ListAmendWithdraw[cboOrder.SelectedIndex].Amount).ToString("N0");
             else
                 txtLimit.Text = App.doubletryparse(e.TradeLimit).ToString("N0");
@@ -389,8 +393,8 @@ namespace TALRANIA.Net.Wpf
             {
                 // Checks run in this order: a non-zero entry, an existing stock, side-specific
                 // limit or balance checks, splitting, then confirmation. Any failure shows a
-                // message and sends nothing.
-                if (App.CekSuspendStock(tempStock.SuspendBuy))
+                // message and sends nothing. A sell is checked against the sell suspension.
+                if (App.CekSuspendStock(flagOrder == 2 ? tempStock.SuspendSell : tempStock.SuspendBuy))
                 {
                     ShowMessage(tempOrderType, "Stock Already Suspend!!!");
                     return iRet;
@@ -672,7 +676,7 @@ namespace TALRANIA.Net.Wpf
                 txtLimit.Text = "0";
                 txtBalance.Text = "0";
                 App.RequestClientCash(tempClient.ClientID);
-                App.RequestTradeLimit(tempClient.ClientID, "AALI","RG");
+                App.RequestTradeLimit(tempClient.ClientID, cboStock.Text, "RG");
                 App.RequestStockBalance(tempClient.ClientID, cboStock.Text, "RG");
                 App.RequestClientPortfolioDetail(tempClient.ClientID);
             }
@@ -691,7 +695,7 @@ namespace TALRANIA.Net.Wpf
             // Same rule for stocks: cboStock items must stay in Stock table order.
             S21DSet.StockRow tempStock = App.DSetTALRANIA.Stock[cboStock.SelectedIndex];
             if (tempStock == null) return;
-            if (App.CekSuspendStock(tempStock.SuspendBuy))
+            if (App.CekSuspendStock(flagOrder == 2 ? tempStock.SuspendSell : tempStock.SuspendBuy))
             {
                 ShowMessage("", "Stock Already Suspend!!!");
                 return;
@@ -759,7 +763,8 @@ namespace TALRANIA.Net.Wpf
                 else
                 {
                     // Rounds down to whole lots: 1,000,000 / 1,500 / 100 = 6.67, giving 6 lots.
-                    double tempLot = Math.Floor(amount / price/ lotSize);
+                    // Without a price or a stock's lot size, the lots are 0.
+                    double tempLot = price > 0 && lotSize > 0 ? Math.Floor(amount / price/ lotSize) : 0;
                     txtLot.Text = tempLot.ToString("N0");
                     ShowRatio();
                 }

@@ -30,8 +30,9 @@ namespace TALRANIA.Net.Wpf
                 catch
                 {
                     // A file that fails to load is removed, so the next start does not try it
-                    // again.
+                    // again, and the rows read before the failure are dropped.
                     File.Delete(Environment.CurrentDirectory + "\\Stock.XML");
+                    App.DSetTALRANIA.Stock.Clear();
                 }
                 if (App.DSetTALRANIA.Stock.Rows.Count > 0)
                 {

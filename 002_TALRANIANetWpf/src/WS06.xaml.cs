@@ -178,8 +178,7 @@ namespace TALRANIA.Net.Wpf
             child.Title = x.Form;
 
             // The saved Form value is the child's Name. A name that matches no case here, such as
-            // QuickOrderMini or CompanyProfileLayout, is still added with its saved size and
-            // position but has no Content.
+            // QuickOrderMini, is still added with its saved size and position but has no Content.
             switch (x.Form)
             {
                 case "OrderBook":
@@ -251,6 +250,12 @@ namespace TALRANIA.Net.Wpf
                 case "StockTradeHistory":
                     child.Content = new StockTradeHistoryLayout();
                     break;
+                case "CompanyProfileLayout":
+                    child.Content = new CompanyProfileLayout();
+                    break;
+                case "IncomeStatementLayout":
+                    child.Content = new IncomeStatementLayout();
+                    break;
             }
 
             Container.Children.Add(child);
@@ -310,6 +315,9 @@ namespace TALRANIA.Net.Wpf
             child.Name = "CompanyProfileLayout";
             child.Title = "Company Profile";
 
+            CompanyProfileLayout companyprofile = (CompanyProfileLayout)child.Content;
+            companyprofile.StockID = code;
+
             Container.Children.Add(child);
         }
 
@@ -320,7 +328,7 @@ namespace TALRANIA.Net.Wpf
             child.Width = 650;
             child.Height = 440;
             child.Position = new Point(x, y);
-            child.Content = new IncomeStatementLayout();
+            child.Content = new IncomeStatementLayout(code);
             child.Name = "IncomeStatementLayout";
             child.Title = "Income Statement";
 

@@ -399,8 +399,9 @@ namespace TALRANIA.Net.Wpf
 
         private void txtPassword_KeyDown(object sender, KeyEventArgs e)
         {
-            // Enter runs the same checks as the button.
-            if (e.Key == Key.Return) btnLogin_Click(sender, new RoutedEventArgs());
+            // Enter runs the same checks as the button, and like the button does nothing while a
+            // log on is pending (the button disabled).
+            if (e.Key == Key.Return && btnLogin.IsEnabled) btnLogin_Click(sender, new RoutedEventArgs());
         }
 
         private void UserID_GotFocus(object sender, RoutedEventArgs e)
