@@ -171,8 +171,9 @@ namespace TALRANIA.Net.Wpf
 
                 if (dt[0].HistoryStocks != null)
                 {
-                    // Only the first record whose Type contains "IPO", ignoring case, is used.
-                    List<Intraday.CompanyProfile.CP_HistoryStocks> IPORecord = dt[0].HistoryStocks.Where(item => item.Type.ToUpper().Contains("IPO")).ToList();
+                    // Only the first record whose Type contains "IPO", ignoring case, is used; a
+                    // record without a Type is not one.
+                    List<Intraday.CompanyProfile.CP_HistoryStocks> IPORecord = dt[0].HistoryStocks.Where(item => (item.Type ?? "").ToUpper().Contains("IPO")).ToList();
                     if (IPORecord != null && IPORecord.Count > 0)
                     {
                         tbHistoryStocksDate.Text = string.IsNullOrEmpty(IPORecord[0].Date) ? "" : IPORecord[0].Date;
