@@ -348,7 +348,7 @@ namespace TALRANIA.Net.Data
                 if (column == null)
                     continue;
                 string text = frame[name];
-                row[column] = column.DataType == typeof(string) ? (object)text : Convert.ChangeType(NumberText.Parse(text), column.DataType);
+                row[column] = column.DataType == typeof(string) ? text : Convert.ChangeType(NumberText.Parse(text), column.DataType);
             }
             if (isNew)
                 table.Rows.Add(row);

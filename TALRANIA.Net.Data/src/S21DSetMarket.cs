@@ -94,7 +94,7 @@ namespace TALRANIA.Net.Data
                 {
                     if (!int.TryParse(field.FieldId, out int id) || !QuoteColumns.TryGetValue((EnumQuoteFieldIdCode)id, out string column))
                         continue;
-                    row[column] = column == "Name" ? (object)field.FieldValue : Convert.ChangeType(NumberText.Parse(field.FieldValue), Quote.Columns[column].DataType);
+                    row[column] = column == "Name" ? field.FieldValue : Convert.ChangeType(NumberText.Parse(field.FieldValue), Quote.Columns[column].DataType);
                 }
                 row.IndexChange = row.Change;
                 row.ArrivalSequence++;

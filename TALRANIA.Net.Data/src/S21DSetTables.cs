@@ -22,7 +22,7 @@ namespace TALRANIA.Net.Data
                 foreach (var c in columns)
                 {
                     var column = Columns.Add(c.Name, c.Type);
-                    column.DefaultValue = c.Type == typeof(string) ? (object)"" : Convert.ChangeType(0, c.Type);
+                    column.DefaultValue = c.Type == typeof(string) ? "" : Convert.ChangeType(0, c.Type);
                 }
                 if (key.Length > 0)
                     PrimaryKey = Array.ConvertAll(key, k => Columns[k]);
