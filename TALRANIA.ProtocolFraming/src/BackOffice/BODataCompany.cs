@@ -83,7 +83,7 @@ namespace TALRANIA.ProtocolFraming.BackOffice
         }
 
         /// <summary>
-        /// The name is used as it stands. It maps to field index 9.
+        /// The minimum password length, at field index 9.
         /// </summary>
         public string MinimumPasswordLengt
         {
