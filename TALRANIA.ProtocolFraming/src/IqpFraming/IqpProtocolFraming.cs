@@ -108,11 +108,10 @@ namespace TALRANIA.ProtocolFraming.IqpFraming
         /// </summary>
         private void _QuoteFraming_OnNewFrame(object sender, NewFrameEventArgs e)
         {
-            QuoteEventArgs ev = e as QuoteEventArgs;
             // Fire events
             if (e is QuoteEventArgs)
             {
-                if (OnQuoteFrame != null) OnQuoteFrame(this, ev);
+                if (OnQuoteFrame != null) OnQuoteFrame(this, e as QuoteEventArgs);
             }
             else if (e is SubscribtionEventArgs)
             {
@@ -163,11 +162,10 @@ namespace TALRANIA.ProtocolFraming.IqpFraming
         /// </summary>
         private void _Top20Framing_OnNewFrame(object sender, NewFrameEventArgs e)
         {
-            Top20EventArgs ev = e as Top20EventArgs;
             // Fire events
             if (e is Top20EventArgs)
             {
-                if (OnTop20Frame != null) OnTop20Frame(this, ev);
+                if (OnTop20Frame != null) OnTop20Frame(this, e as Top20EventArgs);
             }
             else if (e is RequestTop20EventArgs)
             {
