@@ -345,12 +345,12 @@ namespace TALRANIA.ProtocolFraming.IqpFraming
                             // (empty, FormatException) and an over-long number
                             // (OverflowException). Both are caught below and leave the matcher
                             // idle.
-                            Int32 b = Convert.ToInt32(rcv_type, CultureInfo.InvariantCulture);
+                            Int32 frameType = Convert.ToInt32(rcv_type, CultureInfo.InvariantCulture);
 
                             // The type number picks the child. It matches the index in
                             // _childframes: 0 control, 5 best-quote order book, 10 live order.
                             // Numbers above 10 are dropped.
-                            switch (b)
+                            switch (frameType)
                             {
                                 case 0:
                                     return eReceiveState.rsRcvControl;

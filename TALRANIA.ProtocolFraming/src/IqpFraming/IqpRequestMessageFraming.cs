@@ -827,7 +827,7 @@ namespace TALRANIA.ProtocolFraming.IqpFraming{
     {
         public const string Header = "IQP|1";
 
-        private List<string> _StockType = new List<string>();
+        private List<string> _StockId = new List<string>();
   
         private List<EnumQuoteFieldIdCode> _FieldId = new List<EnumQuoteFieldIdCode>();
 
@@ -840,7 +840,7 @@ namespace TALRANIA.ProtocolFraming.IqpFraming{
         public Collection<string> StockId
         {
             get { 
-                return new Collection<string>(_StockType); }
+                return new Collection<string>(_StockId); }
        }
 
         public Collection<EnumQuoteFieldIdCode> FieldId
@@ -851,7 +851,7 @@ namespace TALRANIA.ProtocolFraming.IqpFraming{
                 
         public void Clear()
         { 
-             _StockType.Clear();
+             _StockId.Clear();
              _FieldId.Clear();
 
         }
@@ -863,7 +863,7 @@ namespace TALRANIA.ProtocolFraming.IqpFraming{
         {
             SubscribtionFrameData subsframedata = new SubscribtionFrameData();
             subsframedata._FieldId.AddRange(this._FieldId);
-            subsframedata._StockType.AddRange(this._StockType);
+            subsframedata._StockId.AddRange(this._StockId);
             return subsframedata;
         }
             
@@ -875,20 +875,20 @@ namespace TALRANIA.ProtocolFraming.IqpFraming{
         /// </summary>
         public bool SubscribeStock (string stockCode)
         {
-            if ( _StockType.Contains(stockCode))
+            if ( _StockId.Contains(stockCode))
                 return false;
-            if (_StockType.Count >= ConstMaxListStock)
+            if (_StockId.Count >= ConstMaxListStock)
                 return false;
             if (stockCode == null)
                 return false;
 
-            _StockType.Add(stockCode);
+            _StockId.Add(stockCode);
             return true;
         }
 
         public bool UnsubscribeStock(string stockCode)
         {
-            _StockType.Remove(stockCode);
+            _StockId.Remove(stockCode);
             return true;
         }
 
@@ -898,16 +898,16 @@ namespace TALRANIA.ProtocolFraming.IqpFraming{
         /// </summary>
         public bool UnsubscribeStock (int index)
         {
-            if (index >= _StockType.Count)
+            if (index >= _StockId.Count)
                 return false;
 
-            _StockType.RemoveAt (index);
+            _StockId.RemoveAt (index);
             return true;
         }
 
         public bool ClearStock ()
         {
-            _StockType.Clear();
+            _StockId.Clear();
             return true;
         }
 
@@ -1193,12 +1193,12 @@ namespace TALRANIA.ProtocolFraming.IqpFraming{
         /// </summary>
         public string CreateFrame(IFramingData frameData)
         {
-            SubsQuoteFrameData subsrequoteframedata = (SubsQuoteFrameData)frameData ;
+            SubsQuoteFrameData subsQuoteframedata = (SubsQuoteFrameData)frameData ;
             String frameToSend = "IQP|7";
             frameToSend += "|";
-            frameToSend += subsrequoteframedata.QuoteId;
+            frameToSend += subsQuoteframedata.QuoteId;
             frameToSend += "|";
-            frameToSend += subsrequoteframedata.Status;
+            frameToSend += subsQuoteframedata.Status;
             frameToSend += "\r\n";
 
             return frameToSend;
