@@ -104,7 +104,7 @@ namespace TALRANIA.ProtocolFraming.IqpFraming
 
         /// <summary>
         /// The quote child raises either quote or subscription args. The typed event follows the
-        /// runtime type, and OnNewFrame always gets the original args.
+        /// runtime type, and OnNewFrame always gets the args as received.
         /// </summary>
         private void _QuoteFraming_OnNewFrame(object sender, NewFrameEventArgs e)
         {
@@ -620,7 +620,7 @@ namespace TALRANIA.ProtocolFraming.IqpFraming
             _rcv_state = eReceiveState.rsIdle;
             _rcv_state_header = eReceiveState.rsIdle;
 
-            // Loop bound as written: slots 0 to 5 are control through best-quote order book.
+            // Only slots 0 to 5, control through best-quote order book, are reset here.
             for (int i = 0; i < 6; i++)
             {
                 _childframes[i].ResetStateMachine();
