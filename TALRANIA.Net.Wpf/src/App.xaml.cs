@@ -341,7 +341,7 @@ namespace TALRANIA.Net.Wpf
                 rowQuote.Code = Code;
                 rowQuote.Name = Name;
                 // The close price is truncated to a whole number: "1234.9" gives 1234.
-                rowQuote.ClosePrice = (float)(int)DSetTALRANIA.doubletryparse(ClosePrice);
+                rowQuote.ClosePrice = (int)DSetTALRANIA.doubletryparse(ClosePrice);
                 rowQuote.ArrivalSequence = 0;
                 try
                 {
@@ -389,16 +389,16 @@ namespace TALRANIA.Net.Wpf
             // init remote trading connection
             RTradeComm = new RTCommunication();
             RTradeComm.Initialize(AllComm);
-            RTradeComm.DataQueue = DSetTALRANIA as IS21NetQueueData;
+            RTradeComm.DataQueue = DSetTALRANIA;
 
             MInfoComm = new MICommunication();
             MInfoComm.Initialize(AllComm);
-            MInfoComm.DataQueue = DSetTALRANIA as IS21NetQueueData;
+            MInfoComm.DataQueue = DSetTALRANIA;
 
             // init rt realtime info communication
             IqpInfoComm = new IqpCommunication();
             IqpInfoComm.Initialize(AllComm);
-            IqpInfoComm.DataQueue = DSetTALRANIA as IS21NetQueueData;
+            IqpInfoComm.DataQueue = DSetTALRANIA;
 
             // load local indexs
             LocalIndexsLoader();
@@ -1269,8 +1269,7 @@ namespace TALRANIA.Net.Wpf
 
             DSetTALRANIA.Order.AcceptChanges();
 
-            byte[] dat = _RTframing.CreateFrame(rt);
-            AllComm.SendDataRT(dat);
+            AllComm.SendDataRT(_RTframing.CreateFrame(rt));
             DSetTALRANIA.AddDataOrder(rt);
             System.Threading.Thread.Sleep(15);
             RequestAllOrder();
@@ -1516,8 +1515,7 @@ namespace TALRANIA.Net.Wpf
             };
 
             var framing = new RemoteTradingFraming();
-            var data = framing.CreateFrame(rt);
-            RTradeComm.ClientSocket.SendDataRT(data);
+            RTradeComm.ClientSocket.SendDataRT(framing.CreateFrame(rt));
         }
 
         public static void RequestPotentialRatio(string ClientID, string WithdrawCash)
@@ -1530,8 +1528,7 @@ namespace TALRANIA.Net.Wpf
             };
 
             var framing = new RemoteTradingFraming();
-            var data = framing.CreateFrame(rt);
-            RTradeComm.ClientSocket.SendDataRT(data);
+            RTradeComm.ClientSocket.SendDataRT(framing.CreateFrame(rt));
         }
 
         public static bool RemoteFileExists(string url)

@@ -131,7 +131,7 @@ namespace TALRANIA.Net.Wpf
 
             // The saved workspace number is loaded before any handler that tests theContent for
             // ws06, so the menus route correctly from the first click.
-            int iWS = (int)App.ReadData("LastWS.txt", TALRANIA.Net.Wpf.Properties.Settings.Default.LastWS);
+            int iWS = App.ReadData("LastWS.txt", TALRANIA.Net.Wpf.Properties.Settings.Default.LastWS);
             LoadWS(iWS);
 
             // This is called here and again from OnRTInitUserData, because user rows may arrive
@@ -155,9 +155,9 @@ namespace TALRANIA.Net.Wpf
 
             // Each setting is read from its file, with the application settings value as the
             // default.
-            App.paramPINIdleLogout = (int)App.ReadData("paramPINIdleLogout.txt", TALRANIA.Net.Wpf.Properties.Settings.Default.idletime);
-            App.IsShowNotif = (bool)App.ReadData("IsShowNotif.txt", TALRANIA.Net.Wpf.Properties.Settings.Default.IsShowNotif);
-            App.IsConfirmOrder = (bool)App.ReadData("IsConfirmOrder.txt", TALRANIA.Net.Wpf.Properties.Settings.Default.IsConfirmOrder);
+            App.paramPINIdleLogout = App.ReadData("paramPINIdleLogout.txt", TALRANIA.Net.Wpf.Properties.Settings.Default.idletime);
+            App.IsShowNotif = App.ReadData("IsShowNotif.txt", TALRANIA.Net.Wpf.Properties.Settings.Default.IsShowNotif);
+            App.IsConfirmOrder = App.ReadData("IsConfirmOrder.txt", TALRANIA.Net.Wpf.Properties.Settings.Default.IsConfirmOrder);
         }
         private string GetOrderStatus(string state)
         {
