@@ -354,16 +354,16 @@ namespace TALRANIA.Net.Wpf
                 }
             }
         }
-        private static long createUniqueId(long cpuId)
+        private static long createUniqueId(long seed)
         {
-            // The high 32 bits come from cpuId and the low 32 bits from the current time. The two
+            // The high 32 bits come from seed and the low 32 bits from the current time. The two
             // masks do not overlap, so the addition acts as a bitwise OR and never carries. The
-            // caller passes DateTime.Now.ToBinary() as cpuId, so both halves come from nearly the
+            // caller passes DateTime.Now.ToBinary() as seed, so both halves come from nearly the
             // same instant.
-            const long rand48 = unchecked((long)0xffffffff00000000);
-            const long iptele = unchecked((long)0x00000000ffffffff);
-            long id = (cpuId & rand48);
-            id += (DateTime.Now.ToBinary() & iptele);
+            const long highMask = unchecked((long)0xffffffff00000000);
+            const long lowMask = unchecked((long)0x00000000ffffffff);
+            long id = (seed & highMask);
+            id += (DateTime.Now.ToBinary() & lowMask);
 
             return id;
         }
@@ -842,7 +842,7 @@ namespace TALRANIA.Net.Wpf
         /// so an instance that is still shutting down can finish. The out array is the last
         /// snapshot and includes this process.
         /// </summary>
-        private static bool IsProcessAlreadyRunning(out Process[] curProcess)
+        private static bool IsProcessAlreadyRunning(out Process[] processes)
         {
             int maxTries = 50;
             Process[] procs = null;
@@ -850,7 +850,7 @@ namespace TALRANIA.Net.Wpf
             {
                 Process curProc = Process.GetCurrentProcess();
                 procs = Process.GetProcessesByName(curProc.ProcessName);
-                curProcess = procs;
+                processes = procs;
                 if (procs.Length == 1)
                 {
                     return false;
@@ -858,7 +858,7 @@ namespace TALRANIA.Net.Wpf
 
                 System.Threading.Thread.Sleep(100);
             }
-            curProcess = procs;
+            processes = procs;
             return true;
         }
 
@@ -868,18 +868,18 @@ namespace TALRANIA.Net.Wpf
         /// </summary>
         public static bool IsAlreadyRunningAndNeedToClose()
         {
-            Process[] curProcess;
-            if (IsProcessAlreadyRunning(out curProcess))
+            Process[] processes;
+            if (IsProcessAlreadyRunning(out processes))
             {
                 if (MessageBox.Show("This application already running on computer. Close Running Application?", "Confirm :",
                     MessageBoxButton.OKCancel) == MessageBoxResult.OK)
                 {
-                    if (curProcess != null)
+                    if (processes != null)
                     {
-                        for (int iCur = 0; iCur < curProcess.Length; iCur++)
+                        for (int iCur = 0; iCur < processes.Length; iCur++)
                         {
-                            if (curProcess[iCur].Id != Process.GetCurrentProcess().Id)
-                                curProcess[iCur].Kill();
+                            if (processes[iCur].Id != Process.GetCurrentProcess().Id)
+                                processes[iCur].Kill();
                         }
                     }
                     else
@@ -980,21 +980,21 @@ namespace TALRANIA.Net.Wpf
         /// </summary>
         public static string GetExpireTime(string strDateExp, string days)
         {
-            string TEXP = "";
+            string expireTime = "";
             switch (strDateExp)
             {
                 case "0":
-                    TEXP = DateTime.Now.ToString("yyyy-MM-dd");
+                    expireTime = DateTime.Now.ToString("yyyy-MM-dd");
                     break;
                 case "S":
-                    TEXP = DateTime.Now.ToString("yyyy-MM-dd");
+                    expireTime = DateTime.Now.ToString("yyyy-MM-dd");
                     break;
                 case "6":
-                    TEXP = Calculatedate(days).ToString("yyyy-MM-dd");
+                    expireTime = Calculatedate(days).ToString("yyyy-MM-dd");
                     break;
             }
 
-            return TEXP;
+            return expireTime;
         }
 
         /// <summary>
@@ -1199,11 +1199,11 @@ namespace TALRANIA.Net.Wpf
             // get client datarow
             S21DSet.ClientRow clientRow = DSetTALRANIA.Client.FindByClientID(order.ClientID);
             // set compliance id
-            string CompliaceID = "123456789054321";
+            string complianceId = "123456789054321";
             // Without a client row, the fixed compliance id is used.
             if (clientRow != null)
             {
-                CompliaceID = clientRow.ComplianceID;
+                complianceId = clientRow.ComplianceID;
             }
 
             double oldprice = order.OrderPrice;
@@ -1261,7 +1261,7 @@ namespace TALRANIA.Net.Wpf
                 TotalCounterSplit = "1",
                 OldLot = order.OrderLot.ToString(),
                 PrevOrderId = order.OrderID.ToString(),
-                ComplianceID = CompliaceID
+                ComplianceID = complianceId
             };
 
             order.OrderStatus = "A";
@@ -1635,20 +1635,20 @@ namespace TALRANIA.Net.Wpf
         public static double[] GetSplitRandom(double Qty, int MaxSplit)
         {
             double[] data = new double[MaxSplit];
-            // isRand is half the integer share plus 1. maxRand is the share plus isRand, so
-            // maxRand >= isRand holds for any non-negative Qty.
-            int isRand = ((int)Qty / MaxSplit) / 2 + 1;
-            int maxRand = ((int)Qty / MaxSplit) + isRand;
+            // minRand is half the integer share plus 1. maxRand is the share plus minRand, so
+            // maxRand >= minRand holds for any non-negative Qty.
+            int minRand = ((int)Qty / MaxSplit) / 2 + 1;
+            int maxRand = ((int)Qty / MaxSplit) + minRand;
             double rand;
             for (int i = 0; i < MaxSplit; i++)
             {
-                if (maxRand >= isRand)
+                if (maxRand >= minRand)
                 {
                     // Each Random is seeded with the slot index, so the same Qty and MaxSplit
                     // always give the same split. Next's upper bound is exclusive, so maxRand
                     // itself is never drawn.
                     Random rnd = new Random(i);
-                    rand = rnd.Next(isRand, maxRand);
+                    rand = rnd.Next(minRand, maxRand);
                 }
                 else
                 {
@@ -1740,10 +1740,10 @@ namespace TALRANIA.Net.Wpf
         /// ShowDialog blocks the caller until the notification is closed, including inside the
         /// timer tick and message handler.
         /// </summary>
-        public static void Message(string theTittle, string theMessage, bool timer = false)
+        public static void Message(string theTitle, string theMessage, bool timer = false)
         {
             Notifikasi notif = new Notifikasi();
-            notif.SetMessage(theTittle, theMessage, timer);
+            notif.SetMessage(theTitle, theMessage, timer);
             notif.Topmost = true;
             notif.ShowDialog();
         }
@@ -1812,12 +1812,12 @@ namespace TALRANIA.Net.Wpf
                 string Terminal = "";
                 // A [999] message is split on '\r': field 1 is the user id, field 2 the terminal
                 // and field 4 the text to show.
-                string[] _msg = msg.Split('\r');
-                if (_msg.Length > 2)
+                string[] fields = msg.Split('\r');
+                if (fields.Length > 2)
                 {
-                    UserID = _msg[1];
-                    Terminal = _msg[2];
-                    msg = _msg[4];
+                    UserID = fields[1];
+                    Terminal = fields[2];
+                    msg = fields[4];
                 }
                 // The forced stop applies only when the same user is logged on from a different
                 // terminal. Setting eStStop lets the next timer tick tear everything down.
@@ -2003,8 +2003,8 @@ namespace TALRANIA.Net.Wpf
                     if (Price > Fraksi[i].PriceFrom)
                     {
                         Result = Price - Fraksi[i].PriceFrom;
-                        int loop = (int)(Result / Fraksi[i].Fraksi);
-                        Result = Fraksi[i].PriceFrom + (loop * Fraksi[i].Fraksi);
+                        int ticks = (int)(Result / Fraksi[i].Fraksi);
+                        Result = Fraksi[i].PriceFrom + (ticks * Fraksi[i].Fraksi);
 
                         return Result;
                     }
@@ -2205,7 +2205,7 @@ namespace TALRANIA.Net.Wpf
             AllComm.SendDataArm(System.Text.Encoding.UTF8.GetBytes(data.ToString()));
         }
 
-        public static void ExtractFile(byte[] resourcem, string fileName)
+        public static void ExtractFile(byte[] gzipData, string fileName)
         {
             try
             {
@@ -2215,15 +2215,15 @@ namespace TALRANIA.Net.Wpf
                     File.Delete(fileName);
                 using (FileStream fs = new FileStream(fileName, System.IO.FileMode.OpenOrCreate))
                 {
-                    using (MemoryStream m = new MemoryStream(resourcem))
+                    using (MemoryStream m = new MemoryStream(gzipData))
                     {
-                        using (System.IO.Compression.GZipStream decompss = new System.IO.Compression.GZipStream(m, System.IO.Compression.CompressionMode.Decompress))
+                        using (System.IO.Compression.GZipStream gzip = new System.IO.Compression.GZipStream(m, System.IO.Compression.CompressionMode.Decompress))
                         {
-                            int value = decompss.ReadByte();
+                            int value = gzip.ReadByte();
                             while (value != -1)
                             {
                                 fs.WriteByte((byte)value);
-                                value = decompss.ReadByte();
+                                value = gzip.ReadByte();
                             }
                         }
                     }

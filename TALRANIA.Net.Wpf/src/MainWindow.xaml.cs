@@ -826,9 +826,9 @@ namespace TALRANIA.Net.Wpf
         /// Color is any string BrushConverter accepts, such as a named color or a hex value. A
         /// number outside 1 to 6 changes no button.
         /// </summary>
-        private void SetBtnWSColor(int prev, string Color = "White")
+        private void SetBtnWSColor(int workspace, string Color = "White")
         {
-            switch (prev)
+            switch (workspace)
             {
                 case 1: BtnWS1.Foreground = (SolidColorBrush)new System.Windows.Media.BrushConverter().ConvertFrom(Color); break;
                 case 2: BtnWS2.Foreground = (SolidColorBrush)new System.Windows.Media.BrushConverter().ConvertFrom(Color); break;
