@@ -1977,7 +1977,7 @@ namespace TALRANIA.Net.Wpf
         /// <summary>
         /// True only for negative values; unparseable text counts as 0 and gives false.
         /// </summary>
-        public static bool absolute(string data)
+        public static bool IsNegative(string data)
         {
             double x = doubletryparse(data);
             if (x < 0)
