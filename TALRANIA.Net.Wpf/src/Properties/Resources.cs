@@ -7,8 +7,8 @@ namespace TALRANIA.Net.Wpf.Properties
     /// </summary>
     internal static class Resources
     {
-        // match.wav and Hei5.exe.WebView2.zip.gz are blank placeholders (a silent WAV, a gzip'd empty
-        // zip): the real files are not in the repository. runtimes.zip.gz is real (see README).
+        // match.wav is a silent WAV and Hei5.exe.WebView2.zip.gz a gzip'd empty zip.
+        // runtimes.zip.gz holds the WebView2 loaders (see README).
 
         private static Stream Open(string name) =>
             typeof(Resources).Assembly.GetManifestResourceStream("TALRANIA.Net.Wpf.Resources." + name);
