@@ -72,8 +72,7 @@ namespace TALRANIA.Net.Wpf
                         System.Net.WebResponse response = Request.GetResponse();
                         using (StreamReader sr = new StreamReader(response.GetResponseStream()))
                         {
-                            string data = sr.ReadToEnd();
-                            e.Result = data;
+                            e.Result = sr.ReadToEnd();
                         }
                         response.Close();
                     };
@@ -115,12 +114,11 @@ namespace TALRANIA.Net.Wpf
                     }
                     // JSON mode deserializes the body into T.
                     if (isJsonResult)
-                        cbResult((T)JsonConvert.DeserializeObject<T>((string)e.Result));
+                        cbResult(JsonConvert.DeserializeObject<T>((string)e.Result));
                     else
                         if (typeof(T) == typeof(string))
                         {
-                            T s = (T)Convert.ChangeType(e.Result, typeof(T));
-                            cbResult((T)s);
+                            cbResult((T)Convert.ChangeType(e.Result, typeof(T)));
                         }
                 }
                 catch (Exception ex)
