@@ -29,7 +29,7 @@ namespace TALRANIA.Net.Wpf
             
          }
          else
-            ((MainWindow)Application.Current.MainWindow).Window_KeyDown(sender, (System.Windows.Input.KeyEventArgs)e);
+            ((MainWindow)Application.Current.MainWindow).Window_KeyDown(sender, e);
       }
 
       private void Window_Unloaded(object sender, System.Windows.RoutedEventArgs e)
