@@ -25,7 +25,7 @@ namespace TALRANIA.Net.Wpf
          {
             // Return sends only from the lot or amount field. All other keys go to the main
             // window.
-            if (txtLot.IsFocused || txtAmount.IsFocused ) Buy_Click(sender, new RoutedEventArgs());
+            if (txtLot.IsFocused || txtAmount.IsFocused ) Send_Click(sender, new RoutedEventArgs());
             
          }
          else
@@ -94,7 +94,7 @@ namespace TALRANIA.Net.Wpf
          Close();
       }
 
-      private void Buy_Click(object sender, RoutedEventArgs e)
+      private void Send_Click(object sender, RoutedEventArgs e)
       {
          if (App.doubletryparse(txtPriceLow.Text) == 0 || App.doubletryparse(txtPriceUp.Text) == 0)
          {
@@ -236,7 +236,7 @@ namespace TALRANIA.Net.Wpf
             tbClientName.Text = drClient.ClientName;
 
             // Zeroed until fresh data arrives, so the previous client's limit or balance cannot
-            // pass the checks in Buy_Click.
+            // pass the checks in Send_Click.
             txtLimit.Text = "0";
             txtBalance.Text = "0";
             App.RequestTradeLimit(drClient.ClientID, cboStock.Text, "RG");
@@ -246,7 +246,7 @@ namespace TALRANIA.Net.Wpf
 
       private void ShowStockData(StockRow drStock)
       {
-         // Prices are cleared first, so a suspended stock leaves them at 0 and Buy_Click rejects
+         // Prices are cleared first, so a suspended stock leaves them at 0 and Send_Click rejects
          // the send.
          txtPriceLow.Text = "0";
          txtPriceUp.Text = "0";
@@ -262,15 +262,15 @@ namespace TALRANIA.Net.Wpf
 
          tbStockName.Text = drStock.StockName;
          // Limit and balance are zeroed and asked again for this stock, so the previous stock's
-         // figures cannot pass the checks in Buy_Click.
+         // figures cannot pass the checks in Send_Click.
          txtLimit.Text = "0";
          txtBalance.Text = "0";
 
-         tbNofitikasi.Text = "";
+         tbNotifikasi.Text = "";
 
          if (!string.IsNullOrEmpty(drStock.Notifikasi))
-            tbNofitikasi.Text = "Note: " + drStock.Notifikasi;
-         tbNofitikasi.ToolTip = drStock.NotifikasiDetail.Trim().Replace('|', ' ');
+            tbNotifikasi.Text = "Note: " + drStock.Notifikasi;
+         tbNotifikasi.ToolTip = drStock.NotifikasiDetail.Trim().Replace('|', ' ');
 
          App.RequestTradeLimit(cboClient.Text, drStock.StockID, "RG");
          App.RequestStockBalance(cboClient.Text, drStock.StockID, "RG");
@@ -334,7 +334,7 @@ namespace TALRANIA.Net.Wpf
 
          ShowStockData(drStock);
 
-         // Buy_Click reads the stock from cboStock.Text, so the ACX list copies its choice here.
+         // Send_Click reads the stock from cboStock.Text, so the ACX list copies its choice here.
          cboStock.Text = drStock.StockID;
       }
 
