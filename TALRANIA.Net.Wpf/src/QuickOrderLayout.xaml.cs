@@ -469,18 +469,18 @@ namespace TALRANIA.Net.Wpf
             // Splits the lots into pieces of at most App.MaxLotPerOrder. With a maximum of 50, 120
             // lots gives 120/50 = 2.4, rounded up to 3 pieces: 50, 50 and 20. An exact multiple
             // such as 100 gives 2 pieces. At or below the maximum, one piece holds all the lots.
-            int intIBLot = 1;
+            int pieceCount = 1;
             double[] arrayLot = { App.doubletryparse(txtLot.Text) };
             double tempLot = App.doubletryparse(txtLot.Text);
 
             if (tempLot > App.MaxLotPerOrder)
             {
                 double tempCalcLot = tempLot / App.MaxLotPerOrder;
-                intIBLot = (int)Math.Floor(tempCalcLot);
-                if (tempCalcLot > intIBLot) intIBLot++;
-                arrayLot = new double[intIBLot];
+                pieceCount = (int)Math.Floor(tempCalcLot);
+                if (tempCalcLot > pieceCount) pieceCount++;
+                arrayLot = new double[pieceCount];
 
-                for (int a = 0; a < intIBLot; a++)
+                for (int a = 0; a < pieceCount; a++)
                 {
                     if (tempLot > App.MaxLotPerOrder)
                     {
@@ -509,12 +509,12 @@ namespace TALRANIA.Net.Wpf
             {
                 if (arrayLot[a] > 0)
                 {
-                    // Every piece carries the piece count in intIBLot. A buy passes the limit and
+                    // Every piece carries the piece count in pieceCount. A buy passes the limit and
                     // a sell passes the balance.
                     if (flagOrder == 1)
-                        App.SendOrder(cboClient.Text, "B", cboStock.Text, txtPrice.Text, arrayLot[a].ToString(), txtLimit.Text, "0", "0", "0", intIBLot.ToString(), false, "00:00:00");
+                        App.SendOrder(cboClient.Text, "B", cboStock.Text, txtPrice.Text, arrayLot[a].ToString(), txtLimit.Text, "0", "0", "0", pieceCount.ToString(), false, "00:00:00");
                     else if (flagOrder == 2)
-                        App.SendOrder(cboClient.Text, "S", cboStock.Text, txtPrice.Text, arrayLot[a].ToString(), "0", txtBalance.Text, "0", "0", intIBLot.ToString(), false, "00:00:00");
+                        App.SendOrder(cboClient.Text, "S", cboStock.Text, txtPrice.Text, arrayLot[a].ToString(), "0", txtBalance.Text, "0", "0", pieceCount.ToString(), false, "00:00:00");
                 }
             }
             // Returns true only after the pieces have been handed to App.SendOrder.
@@ -826,14 +826,14 @@ namespace TALRANIA.Net.Wpf
         /// <summary>
         /// 0 clears the lots. Any other value is added to the current lot count.
         /// </summary>
-        public void AddLot(int data)
+        public void AddLot(int lots)
         {
-            if (data == 0) 
+            if (lots == 0) 
                 txtLot.Text = "0";
             else
             {
                 double Lot = App.doubletryparse(txtLot.Text);
-                Lot += data;
+                Lot += lots;
                 txtLot.Text = Lot.ToString("N0");
             }
         }
@@ -843,7 +843,7 @@ namespace TALRANIA.Net.Wpf
         /// then recomputed from the rounded lots, 4,950,000. For a sell, it is the same percentage
         /// of the lot balance, rounded down.
         /// </summary>
-        public void Percent(int data)
+        public void Percent(int percent)
         {
             if(flagOrder==1)
             {
@@ -853,7 +853,7 @@ namespace TALRANIA.Net.Wpf
                     ShowMessage("", "Limit must more than zero");
                     return;
                 }
-                limit = limit * data / 100;
+                limit = limit * percent / 100;
 
                 double Price = App.doubletryparse(txtPrice.Text);
                 if (Price <= 0)
@@ -871,7 +871,7 @@ namespace TALRANIA.Net.Wpf
             else if (flagOrder == 2)
             {
                 double balance = App.doubletryparse(txtBalance.Text);
-                txtLot.Text = Math.Floor(balance * data / 100).ToString("N0");
+                txtLot.Text = Math.Floor(balance * percent / 100).ToString("N0");
             }
         }
 
@@ -879,19 +879,19 @@ namespace TALRANIA.Net.Wpf
         /// Fills the largest lot count: 1 from AC + Deposit, 2 from the limit, 3 by copying the lot
         /// balance.
         /// </summary>
-        public void Max(int data)
+        public void Max(int source)
         {
-            if(data==1)
+            if(source==1)
             {
-                S21DSet.Client_CashRow k = App.DSetTALRANIA.Client_Cash.FindByClientID(cboClient.Text);
+                S21DSet.Client_CashRow cash = App.DSetTALRANIA.Client_Cash.FindByClientID(cboClient.Text);
                 // Without a cash row it only requests one, so the user must press again once the
                 // row arrives.
-                if (k == null)
+                if (cash == null)
                 {
                     App.RequestClientCash(cboClient.Text);
                     return;
                 }
-                double Balance = k.AC + k.Deposit;
+                double Balance = cash.AC + cash.Deposit;
                 if (Balance <= 0) return;
                 double Price = App.doubletryparse(txtPrice.Text);
                 if (Price <= 0)
@@ -906,7 +906,7 @@ namespace TALRANIA.Net.Wpf
                     txtAmount.Text = (Price * App.doubletryparse(txtLot.Text) * lotSize).ToString("N0");
                 }
             }
-            else if (data == 2)
+            else if (source == 2)
             {
                 double limit = App.doubletryparse(txtLimit.Text);
                 if (limit <= 0)
@@ -927,7 +927,7 @@ namespace TALRANIA.Net.Wpf
                     txtAmount.Text = (Price * App.doubletryparse(txtLot.Text) * lotSize).ToString("N0");
                 }
             }
-            else if (data == 3) txtLot.Text = txtBalance.Text;
+            else if (source == 3) txtLot.Text = txtBalance.Text;
         }
 
         /// <summary>
