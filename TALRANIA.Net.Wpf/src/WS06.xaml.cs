@@ -150,48 +150,48 @@ namespace TALRANIA.Net.Wpf
 
         private void LoadDefault()
         {
-            string[] f = { "AALI", "ASII", "BBCA", "TLKM", "BBRI", "GGRM" };
+            string[] codes = { "AALI", "ASII", "BBCA", "TLKM", "BBRI", "GGRM" };
 
             // Builds a 3 by 2 grid of 325 x 340 order books, the same size OpenOrderbook uses, so
-            // the tiles touch. With i = 0..2, x = 0, 325 and 650. The top row uses f[0..2] and the
-            // bottom row, at y = 340, uses f[3..5].
+            // the tiles touch. With i = 0..2, x = 0, 325 and 650. The top row uses codes[0..2] and the
+            // bottom row, at y = 340, uses codes[3..5].
             for (int i = 0; i <= 2; i++)
             {
-                OpenOrderbook(i * 325, 0, f[i]);
-                OpenOrderbook(i * 325, 340, f[i + 3]);
+                OpenOrderbook(i * 325, 0, codes[i]);
+                OpenOrderbook(i * 325, 340, codes[i + 3]);
             }
 
             // x = 975 is 3 * 325, directly right of the order book grid.
             OpenLivetrade(975, 0);
         }
 
-        private void OpenForm(Item x)
+        private void OpenForm(Item item)
         {
             WPF.MDI.MdiChild child = new WPF.MDI.MdiChild();
 
-            child.Width = x.Width;
-            child.Height = x.Height;
-            child.Position = new Point(x.Left, x.Top);
-            child.Name = x.Form;
+            child.Width = item.Width;
+            child.Height = item.Height;
+            child.Position = new Point(item.Left, item.Top);
+            child.Name = item.Form;
             // The title is always reset to the form name, so titles set when a window was first
             // opened, such as "Company Profile" or "Code - Price", are not restored.
-            child.Title = x.Form;
+            child.Title = item.Form;
 
             // The saved Form value is the child's Name. A name that matches no case here, such as
             // QuickOrderMini, is still added with its saved size and position but has no Content.
-            switch (x.Form)
+            switch (item.Form)
             {
                 case "OrderBook":
                     child.Content = new OrderBookLayout();
                     OrderBookLayout ob = (OrderBookLayout)child.Content;
                     // "RG" is passed with every order book and stock book code, both here and in
                     // OpenOrderbook and OpenStockbook.
-                    ob.GetData(x.Code, "RG");
+                    ob.GetData(item.Code, "RG");
                     break;
                 case "StockBook":
                     child.Content = new ComboLayout();
                     ComboLayout sb = (ComboLayout)child.Content;
-                    sb.GetData(x.Code, "RG");
+                    sb.GetData(item.Code, "RG");
                     break;
                 case "Livetrade":
                     // This path does not check App.interestLivetrade the way OpenLivetrade does.
@@ -464,10 +464,10 @@ namespace TALRANIA.Net.Wpf
             child.Name = "OrderTracking";
             child.Title = "OrderTracking";
 
-            OrderTrackingLayout qomini = (OrderTrackingLayout)child.Content;
+            OrderTrackingLayout tracking = (OrderTrackingLayout)child.Content;
             // The empty first argument is passed as is to Request. Stock, Side and Price are
             // forwarded unchanged.
-            qomini.Request("", Stock, Side, Price);
+            tracking.Request("", Stock, Side, Price);
 
             Container.Children.Add(child);
         }
