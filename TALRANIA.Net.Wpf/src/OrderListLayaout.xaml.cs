@@ -19,7 +19,7 @@ namespace TALRANIA.Net.Wpf {
         /// Holds the filtered rows whenever a filter is active. A count of zero is how SelectOrder
         /// tells the grid is bound to the Order table's default view instead.
         /// </summary>
-        private List<Data.S21DSet.OrderRow> tmp = new List<Data.S21DSet.OrderRow>();
+        private List<Data.S21DSet.OrderRow> filteredRows = new List<Data.S21DSet.OrderRow>();
         /// <summary>
         /// Set only by the Refresh button, so the next data event reselects the saved row. Live
         /// order updates clear it without moving the selection.
@@ -129,18 +129,18 @@ namespace TALRANIA.Net.Wpf {
         }
 
         public void SetDataSource(List<Data.S21DSet.OrderRow> data = null) {
-            // Cleared even for the default view, keeping tmp empty as the marker for default-view
+            // Cleared even for the default view, keeping filteredRows empty as the marker for default-view
             // mode.
-            tmp.Clear();
+            filteredRows.Clear();
             if (data == null) {
                 SetDataSourceDefault();
             } else {
-                foreach (Data.S21DSet.OrderRow dt in data) {
-                    if (dt.BuySell == "8")
+                foreach (Data.S21DSet.OrderRow order in data) {
+                    if (order.BuySell == "8")
                         continue;
-                    tmp.Add(dt);
+                    filteredRows.Add(order);
                 }
-                theGrid.ItemsSource = tmp.ToArray();
+                theGrid.ItemsSource = filteredRows.ToArray();
             }
         }
 
@@ -171,13 +171,13 @@ namespace TALRANIA.Net.Wpf {
             if (theGrid.SelectedItem == null)
                 return;
             CheckAll(false);
-            if (tmp.Count > 0) {
+            if (filteredRows.Count > 0) {
                 Data.S21DSet.OrderRow row = (Data.S21DSet.OrderRow)theGrid.SelectedItem;
                 row.Selected = true;
                 string orderID = row["OrderID"].ToString();
-                foreach (Data.S21DSet.OrderRow dt in App.DSetTALRANIA.Order) {
-                    if (dt.OrderID.ToString() == orderID) {
-                        dt.Selected = true;
+                foreach (Data.S21DSet.OrderRow order in App.DSetTALRANIA.Order) {
+                    if (order.OrderID.ToString() == orderID) {
+                        order.Selected = true;
                         App.DSetTALRANIA.Order.AcceptChanges();
                         break;
                     }
@@ -201,8 +201,8 @@ namespace TALRANIA.Net.Wpf {
         /// AcceptChanges commits the flag edits so the rows do not stay marked as modified.
         /// </summary>
         private void CheckAll(bool state) {
-            foreach (Data.S21DSet.OrderRow dt in App.DSetTALRANIA.Order)
-                dt.Selected = state;
+            foreach (Data.S21DSet.OrderRow order in App.DSetTALRANIA.Order)
+                order.Selected = state;
             App.DSetTALRANIA.Order.AcceptChanges();
         }
         
@@ -244,18 +244,18 @@ namespace TALRANIA.Net.Wpf {
             }
             List<Data.S21DSet.OrderRow> filteredData = new List<Data.S21DSet.OrderRow>();
 
-            foreach (Data.S21DSet.OrderRow dt in App.DSetTALRANIA.Order) {
+            foreach (Data.S21DSet.OrderRow order in App.DSetTALRANIA.Order) {
                 int indicator = 0;
-                if (isStockID && dt.StockID.Contains(tb_FilterStockID.Text.ToUpper()))
+                if (isStockID && order.StockID.Contains(tb_FilterStockID.Text.ToUpper()))
                     indicator++;
-                if (isPrice && dt.OrderPrice.ToString().Contains(tb_FilterPrice.Text))
+                if (isPrice && order.OrderPrice.ToString().Contains(tb_FilterPrice.Text))
                     indicator++;
-                if (isClientID && dt.ClientID == strClientID)
+                if (isClientID && order.ClientID == strClientID)
                     indicator++;
-                if (isBuySell && dt.BuySell.Contains(tb_FilterBuySell.Text.ToUpper()))
+                if (isBuySell && order.BuySell.Contains(tb_FilterBuySell.Text.ToUpper()))
                     indicator++;
                 if (counter == indicator)
-                    filteredData.Add(dt);
+                    filteredData.Add(order);
             }
             // With no filter active, the grid goes back to the live default view rather than a
             // snapshot list.
@@ -284,31 +284,31 @@ namespace TALRANIA.Net.Wpf {
             double sellRemain = 0;
 
             if (data == null) {
-                foreach (Data.S21DSet.OrderRow dt in App.DSetTALRANIA.Order) {
-                    if (dt.BuySell == "B") {
-                        buyLot += dt.OrderLot;
-                        buyAmount += dt.Amount;
-                        buyDone += dt.DoneLot;
-                        buyRemain += dt.OutstandingLot;
-                    } else if (dt.BuySell == "S") {
-                        sellLot += dt.OrderLot;
-                        sellAmount += dt.Amount;
-                        sellDone += dt.DoneLot;
-                        sellRemain += dt.OutstandingLot;
+                foreach (Data.S21DSet.OrderRow order in App.DSetTALRANIA.Order) {
+                    if (order.BuySell == "B") {
+                        buyLot += order.OrderLot;
+                        buyAmount += order.Amount;
+                        buyDone += order.DoneLot;
+                        buyRemain += order.OutstandingLot;
+                    } else if (order.BuySell == "S") {
+                        sellLot += order.OrderLot;
+                        sellAmount += order.Amount;
+                        sellDone += order.DoneLot;
+                        sellRemain += order.OutstandingLot;
                     }
                 }
             } else {
-                foreach (Data.S21DSet.OrderRow dt in data) {
-                    if (dt.BuySell == "B") {
-                        buyLot += dt.OrderLot;
-                        buyAmount += dt.Amount;
-                        buyDone += dt.DoneLot;
-                        buyRemain += dt.OutstandingLot;
-                    } else if (dt.BuySell == "S") {
-                        sellLot += dt.OrderLot;
-                        sellAmount += dt.Amount;
-                        sellDone += dt.DoneLot;
-                        sellRemain += dt.OutstandingLot;
+                foreach (Data.S21DSet.OrderRow order in data) {
+                    if (order.BuySell == "B") {
+                        buyLot += order.OrderLot;
+                        buyAmount += order.Amount;
+                        buyDone += order.DoneLot;
+                        buyRemain += order.OutstandingLot;
+                    } else if (order.BuySell == "S") {
+                        sellLot += order.OrderLot;
+                        sellAmount += order.Amount;
+                        sellDone += order.DoneLot;
+                        sellRemain += order.OutstandingLot;
                     }
                 }
             }
