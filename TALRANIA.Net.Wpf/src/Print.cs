@@ -38,11 +38,11 @@ namespace TALRANIA.Net.Wpf
             {
                 System.IO.File.Delete(sNamafile);
             }
-            System.IO.FileStream sr = null;
+            System.IO.FileStream fs = null;
             try
             {
-                sr = new System.IO.FileStream(sNamafile, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
-                System.IO.TextWriter tw = new System.IO.StreamWriter(sr);
+                fs = new System.IO.FileStream(sNamafile, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
+                System.IO.TextWriter tw = new System.IO.StreamWriter(fs);
                 PrintHeaderCompany(tw);
                 S21DSet.OrderRow[] RowArr;
                 // Orders come sorted by ClientID then StockID, so within a client the printed
@@ -147,7 +147,7 @@ namespace TALRANIA.Net.Wpf
                 // Closing the writer also closes the file stream. It has to happen before the file
                 // is opened for viewing, or the viewer may see a locked or partly written file.
                 tw.Close();
-                sr = null;
+                fs = null;
                 // Opens the file with whatever program the shell associates with .html, resolved
                 // against the current directory.
                 System.Diagnostics.Process.Start(sNamafile);
@@ -157,8 +157,8 @@ namespace TALRANIA.Net.Wpf
                 // Any failure is written to the console and shown to the user. The file is
                 // closed; no report is opened, and the part already written stays on disk.
                 Console.WriteLine("Exception GenerateCode = " + ex);
-                if (sr != null) sr.Close();
-                sr = null;
+                if (fs != null) fs.Close();
+                fs = null;
                 App.Message("Print", ex.Message);
             }
         }
@@ -348,13 +348,13 @@ namespace TALRANIA.Net.Wpf
             {
                 System.IO.File.Delete(sNamafile);
             }
-            System.IO.FileStream sr = null;
+            System.IO.FileStream fs = null;
             try
             {
                 // The file was deleted above, so OpenOrCreate here always starts from an empty
                 // file.
-                sr = new System.IO.FileStream(sNamafile, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
-                System.IO.TextWriter tw = new System.IO.StreamWriter(sr);
+                fs = new System.IO.FileStream(sNamafile, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
+                System.IO.TextWriter tw = new System.IO.StreamWriter(fs);
                 DoWrite("<HTML><HEAD><TITLE>", tw);
                 DoWrite("All Order Listing", tw);
                 DoWrite("</TITLE></HEAD>", tw);
@@ -415,35 +415,35 @@ namespace TALRANIA.Net.Wpf
                 RowArr = (S21DSet.OrderRow[])App.DSetTALRANIA.Order.Select("OrderID > 0", "ClientID,StockID,EntryTime ASC");
                 int indx = 0;
                 string ClientID = "";
-                for (int rows = 0; rows < RowArr.Length; rows++)
+                for (int i = 0; i < RowArr.Length; i++)
                 {
                     // An empty ClientID marks the first row. After that, a change of ClientID
                     // inserts a separator line before the new client's first order.
                     if (ClientID == "")
                     {
-                        ClientID = RowArr[rows].ClientID;
+                        ClientID = RowArr[i].ClientID;
                     }
-                    else if (ClientID != RowArr[rows].ClientID)
+                    else if (ClientID != RowArr[i].ClientID)
                     {
                         DoWrite("</tr><tr><td style='font-size: 1px' colspan='13'><hr></td>", tw);
                         DoWrite("</tr>", tw);
-                        ClientID = RowArr[rows].ClientID;
+                        ClientID = RowArr[i].ClientID;
                     }
                     // The number is not reset per client.
                     indx++;
                     DoWrite("<td style='font-size: 12px;'>" + indx.ToString() + "</td>", tw);
-                    DoWrite("<td style='font-size: 12px;'>" + RowArr[rows].ClientID + "</td>", tw);
-                    DoWrite("<td style='font-size: 12px;'>" + RowArr[rows].StockID + "</td>", tw);
-                    DoWrite("<td style='font-size: 12px;'>" + RowArr[rows].BuySell + "</td>", tw);
-                    DoWrite("<td style='font-size: 12px;'>" + RowArr[rows].OrderPrice.ToString() + "</td>", tw);
-                    DoWrite("<td style='font-size: 12px;'>" + RowArr[rows].OrderLot.ToString() + "</td>", tw);
-                    DoWrite("<td style='font-size: 12px;'>" + RowArr[rows].OrderStatus + "</td>", tw);
-                    DoWrite("<td style='font-size: 12px;'>" + RowArr[rows].OutstandingLot.ToString() + "</td>", tw);
-                    DoWrite("<td style='font-size: 12px;'>" + RowArr[rows].DoneLot.ToString() + "</td>", tw);
-                    DoWrite("<td style='font-size: 12px;'>" + RowArr[rows].EntryTime + "</td>", tw);
-                    DoWrite("<td style='font-size: 12px;'>" + RowArr[rows].MatchTime + "</td>", tw);
-                    DoWrite("<td style='font-size: 12px;'>" + RowArr[rows].OrderID.ToString() + "</td>", tw);
-                    DoWrite("<td style='font-size: 12px;'>" + RowArr[rows].MarketOrderID + "</td>", tw);
+                    DoWrite("<td style='font-size: 12px;'>" + RowArr[i].ClientID + "</td>", tw);
+                    DoWrite("<td style='font-size: 12px;'>" + RowArr[i].StockID + "</td>", tw);
+                    DoWrite("<td style='font-size: 12px;'>" + RowArr[i].BuySell + "</td>", tw);
+                    DoWrite("<td style='font-size: 12px;'>" + RowArr[i].OrderPrice.ToString() + "</td>", tw);
+                    DoWrite("<td style='font-size: 12px;'>" + RowArr[i].OrderLot.ToString() + "</td>", tw);
+                    DoWrite("<td style='font-size: 12px;'>" + RowArr[i].OrderStatus + "</td>", tw);
+                    DoWrite("<td style='font-size: 12px;'>" + RowArr[i].OutstandingLot.ToString() + "</td>", tw);
+                    DoWrite("<td style='font-size: 12px;'>" + RowArr[i].DoneLot.ToString() + "</td>", tw);
+                    DoWrite("<td style='font-size: 12px;'>" + RowArr[i].EntryTime + "</td>", tw);
+                    DoWrite("<td style='font-size: 12px;'>" + RowArr[i].MatchTime + "</td>", tw);
+                    DoWrite("<td style='font-size: 12px;'>" + RowArr[i].OrderID.ToString() + "</td>", tw);
+                    DoWrite("<td style='font-size: 12px;'>" + RowArr[i].MarketOrderID + "</td>", tw);
                     DoWrite("</tr>", tw);
                 }
                 DoWrite("<tr><td style='font-size: 1px' colspan='13'><hr></td></tr>", tw);
@@ -453,14 +453,14 @@ namespace TALRANIA.Net.Wpf
                 DoWrite("</BODY>", tw);
                 DoWrite("</HTML>", tw);
                 tw.Close();
-                sr = null;
+                fs = null;
                 System.Diagnostics.Process.Start(sNamafile);
             }
             catch (Exception ex)
             {
                 Console.WriteLine("Exception GenerateCode = " + ex);
-                if (sr != null) sr.Close();
-                sr = null;
+                if (fs != null) fs.Close();
+                fs = null;
                 App.Message("Print", ex.Message);
             }
         }
@@ -475,11 +475,11 @@ namespace TALRANIA.Net.Wpf
             {
                 System.IO.File.Delete(sNamafile);
             }
-            System.IO.FileStream sr = null;
+            System.IO.FileStream fs = null;
             try
             {
-                sr = new System.IO.FileStream(sNamafile, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
-                System.IO.TextWriter tw = new System.IO.StreamWriter(sr);
+                fs = new System.IO.FileStream(sNamafile, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
+                System.IO.TextWriter tw = new System.IO.StreamWriter(fs);
                 DoWrite("<HTML><HEAD><TITLE>", tw);
                 DoWrite("Portfolio", tw);
                 DoWrite("</TITLE></HEAD>", tw);
@@ -536,32 +536,32 @@ namespace TALRANIA.Net.Wpf
                 RowArr = (S21DSet.Client_StockRow[])App.DSetTALRANIA.Client_Stock.Select("ClientID ='" + (ClientID ?? "").Replace("'", "''") + "'", "ClientID,StockID ASC");
                 int indx = 0;
                 string ClientID2 = "";
-                for (int rows = 0; rows < RowArr.Length; rows++)
+                for (int i = 0; i < RowArr.Length; i++)
                 {
                     // The same separator logic as in printAllOrder. With the filter above, it adds
                     // a line only when consecutive rows carry differing ClientID text.
                     if (ClientID2 == "")
                     {
-                        ClientID2 = RowArr[rows].ClientID;
+                        ClientID2 = RowArr[i].ClientID;
                     }
-                    else if (ClientID2 != RowArr[rows].ClientID)
+                    else if (ClientID2 != RowArr[i].ClientID)
                     {
                         DoWrite("</tr><tr><td style='font-size: 1px' colspan='13'><hr></td>", tw);
                         DoWrite("</tr>", tw);
-                        ClientID2 = RowArr[rows].ClientID;
+                        ClientID2 = RowArr[i].ClientID;
                     }
                     indx++;
                     DoWrite("<td style='font-size: 12px;'>" + indx.ToString() + "</td>", tw);
-                    DoWrite("<td style='font-size: 12px;'>" + RowArr[rows].ClientID + "</td>", tw);
-                    DoWrite("<td style='font-size: 12px;'>" + RowArr[rows].StockID + "</td>", tw);
+                    DoWrite("<td style='font-size: 12px;'>" + RowArr[i].ClientID + "</td>", tw);
+                    DoWrite("<td style='font-size: 12px;'>" + RowArr[i].StockID + "</td>", tw);
                     // "N0" prints no decimals with group separators; 1234.5 prints as "1,235"
                     // under a culture using comma grouping.
-                    DoWrite("<td style='font-size: 12px;'>" + RowArr[rows].AvgPrice.ToString("N0") + "</td>", tw);
-                    DoWrite("<td style='font-size: 12px;'>" + RowArr[rows].MarketPrice.ToString("N0") + "</td>", tw);
-                    DoWrite("<td style='font-size: 12px;'>" + RowArr[rows].NetBalance.ToString("N0") + "</td>", tw);
-                    DoWrite("<td style='font-size: 12px;'>" + RowArr[rows].StockVal.ToString("N0") + "</td>", tw);
-                    DoWrite("<td style='font-size: 12px;'>" + RowArr[rows].MarketVal.ToString("N0") + "</td>", tw);
-                    DoWrite("<td style='font-size: 12px;'>" + RowArr[rows].Unrealized.ToString("N0") + "</td>", tw);
+                    DoWrite("<td style='font-size: 12px;'>" + RowArr[i].AvgPrice.ToString("N0") + "</td>", tw);
+                    DoWrite("<td style='font-size: 12px;'>" + RowArr[i].MarketPrice.ToString("N0") + "</td>", tw);
+                    DoWrite("<td style='font-size: 12px;'>" + RowArr[i].NetBalance.ToString("N0") + "</td>", tw);
+                    DoWrite("<td style='font-size: 12px;'>" + RowArr[i].StockVal.ToString("N0") + "</td>", tw);
+                    DoWrite("<td style='font-size: 12px;'>" + RowArr[i].MarketVal.ToString("N0") + "</td>", tw);
+                    DoWrite("<td style='font-size: 12px;'>" + RowArr[i].Unrealized.ToString("N0") + "</td>", tw);
                     DoWrite("</tr>", tw);
                 }
                 DoWrite("<tr><td style='font-size: 1px' colspan='13'><hr></td></tr>", tw);
@@ -571,14 +571,14 @@ namespace TALRANIA.Net.Wpf
                 DoWrite("</BODY>", tw);
                 DoWrite("</HTML>", tw);
                 tw.Close();
-                sr = null;
+                fs = null;
                 System.Diagnostics.Process.Start(sNamafile);
             }
             catch (Exception ex)
             {
                 Console.WriteLine("Exception GenerateCode = " + ex);
-                if (sr != null) sr.Close();
-                sr = null;
+                if (fs != null) fs.Close();
+                fs = null;
                 App.Message("Print", ex.Message);
             }
         }
