@@ -1,11 +1,11 @@
-// Namespaces that login.xaml.cs and WS06.xaml.cs import. There is deliberately no
+// Namespaces that Login.xaml.cs and WS06.xaml.cs import. There is deliberately no
 // TALRANIA.WPF.* namespace here: once TALRANIA.WPF exists, "WPF.MDI.MdiChild" written inside
 // namespace TALRANIA.Net.Wpf binds to TALRANIA.WPF and WS06 no longer compiles.
 
 namespace Intraday
 {
     /// <summary>
-    /// login.xaml.cs imports the namespace Intraday and calls StartRequestPlain with two
+    /// Login.xaml.cs imports the namespace Intraday and calls StartRequestPlain with two
     /// arguments (url, callback). The request class itself is TALRANIA.Net.Wpf.Intraday's, whose
     /// StartRequestPlain also takes the HTTP method; this overload sends a GET.
     /// </summary>
@@ -19,7 +19,7 @@ namespace TALRANIA.Net.Wpf.Models
 {
     /// <summary>
     /// Server indexes as App.idxServer counts them (App.servers and App.ports). These are int
-    /// constants, not an enum, because login.xaml.cs compares them with the int App.idxServer.
+    /// constants, not an enum, because Login.xaml.cs compares them with the int App.idxServer.
     /// </summary>
     public class eServerTypes
     {
@@ -30,7 +30,7 @@ namespace TALRANIA.Net.Wpf.Models
 namespace TALRANIA.Data
 {
     /// <summary>
-    /// The namespace exists because login.xaml.cs imports it; nothing from it is used.
+    /// The namespace exists because Login.xaml.cs imports it; nothing from it is used.
     /// </summary>
     internal static class NamespaceHolder
     {

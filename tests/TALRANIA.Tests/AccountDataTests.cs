@@ -13,7 +13,7 @@ namespace TALRANIA.Tests
         {
             using var client = new ClientHarness();
             int blocks = 0;
-            // As login.xaml.cs does: each block asks for the next one from ProgressSendStock.
+            // As Login.xaml.cs does: each block asks for the next one from ProgressSendStock.
             client.DSet.OnAllStockBlock += (s, e) =>
             {
                 blocks++;
@@ -199,7 +199,7 @@ namespace TALRANIA.Tests
             client.DSet.OnRTInitBrokerInterface += (s, e) => interfaceEvents++;
             client.LogOn();
 
-            // As App.AllComm_OnConnected and login.xaml.cs's OnLoginData ask for them.
+            // As App.AllComm_OnConnected and Login.xaml.cs's OnLoginData ask for them.
             client.RTradeComm.RequestAllBoard();
             client.RTradeComm.RequestPriceFraksiData();
             client.RTradeComm.RequestAllBroker(0);

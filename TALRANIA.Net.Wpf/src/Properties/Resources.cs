@@ -29,14 +29,14 @@ namespace TALRANIA.Net.Wpf.Properties
         public static UnmanagedMemoryStream match => (UnmanagedMemoryStream)Open("match.wav");
 
         /// <summary>
-        /// A gzip'd zip of the WebView2 user-data folder; login.xaml.cs unpacks it through
+        /// A gzip'd zip of the WebView2 user-data folder; Login.xaml.cs unpacks it through
         /// App.ExtractFile.
         /// </summary>
         public static byte[] Hei5_exe_WebView2_zip => ReadAll("Hei5.exe.WebView2.zip.gz");
 
         /// <summary>
         /// A gzip'd zip of the runtimes folder (runtimes/win-*/native/WebView2Loader.dll of the
-        /// Microsoft.Web.WebView2 package); login.xaml.cs unpacks it through App.ExtractFile.
+        /// Microsoft.Web.WebView2 package); Login.xaml.cs unpacks it through App.ExtractFile.
         /// </summary>
         public static byte[] runtimes_zip => ReadAll("runtimes.zip.gz");
     }
