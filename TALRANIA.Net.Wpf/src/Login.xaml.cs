@@ -70,13 +70,13 @@ namespace TALRANIA.Net.Wpf
 
             // IpAdd starts empty and is filled only when the request below answers. A login sent
             // earlier carries an empty address part.
-            articlePage_Received("");
+            ipAddress_Received("");
             ver = Assembly.GetExecutingAssembly().GetName().Version.ToString();
             tbVersion.Text = ver;
             try
             {
                 HttpWebRequestState<string> request = new HttpWebRequestState<string>();
-                request.StartRequestPlain("http://vendor-ip.example", articlePage_Received);
+                request.StartRequestPlain("http://vendor-ip.example", ipAddress_Received);
             }
             catch
             {
@@ -97,12 +97,12 @@ namespace TALRANIA.Net.Wpf
 
         public void ChartExtractFiles()
         {
-            string tdy = "14 Des 2021";
+            string marker = "14 Des 2021";
             string path = Directory.GetCurrentDirectory() + @"\";
             string lastcheck = App.LoadData("Checker.txt");
             // The marker string is compared with the saved Checker.txt. Changing it forces
             // re-extraction on every machine at its next start.
-            if (lastcheck == tdy)
+            if (lastcheck == marker)
             {
                 return;
             }
@@ -123,7 +123,7 @@ namespace TALRANIA.Net.Wpf
                 if (File.Exists(path + @"runtimes.zip")) ZipFile.ExtractToDirectory(path + @"runtimes.zip", path);
                 // The marker is saved only after both archives extract. Any exception skips this
                 // line, so the next start tries again.
-                App.SaveData("Checker.txt", tdy);
+                App.SaveData("Checker.txt", marker);
             }
             catch
 
@@ -151,7 +151,7 @@ namespace TALRANIA.Net.Wpf
             }
         }
 
-        private void articlePage_Received(string data)
+        private void ipAddress_Received(string data)
         {
             IpAdd = data;
         }
@@ -212,7 +212,7 @@ namespace TALRANIA.Net.Wpf
             }
         }
 
-        private void QueryStock(string tmp = " QueryStock ")
+        private void QueryStock(string caller = " QueryStock ")
         {
             if (!App.AllComm.Connected) return;
             // Throttle. A request is skipped when the last one fell in the same clock second, so
