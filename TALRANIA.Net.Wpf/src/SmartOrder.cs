@@ -77,9 +77,9 @@ namespace TALRANIA.Net.Wpf
         }
 
         /// <summary>
-        /// An auto-close condition such as "BBCA.ACSELL&gt;9500". The source fixes only that the
-        /// operand contains ".ACBUY" or ".ACSELL" (App.parsingCode); the stock is put in front,
-        /// as the quote operands name their stock.
+        /// An auto-close condition such as "BBCA.ACSELL&gt;9500". App.parsingCode needs only that the
+        /// operand contains ".ACBUY" or ".ACSELL"; the stock is put in front, as the quote operands
+        /// name their stock.
         /// </summary>
         public static string AutoCloseCondition(string stock, string label, string comparison, string value)
         {

@@ -9,8 +9,8 @@ namespace TALRANIA.Net.Wpf
     /// <summary>
     /// Withdraw-cash enquiry: for the chosen client it shows the net cash and the current ratio,
     /// and Check asks the server for the ratio the client would have after withdrawing the
-    /// amount (App.RequestPotentialRatio). The source holds no request that submits a
-    /// withdrawal, so the window only enquires.
+    /// amount (App.RequestPotentialRatio). No request submits a withdrawal, so the window only
+    /// enquires.
     /// </summary>
     public partial class WithdrawCash : Window
     {
