@@ -15,7 +15,7 @@ namespace TALRANIA.Net.Wpf
         /// Addresses from the last result. cboAddress_SelectionChanged indexes this by the combo's
         /// SelectedIndex, so it must always hold the array bound to cboAddress.
         /// </summary>
-        Intraday.CompanyProfile.CP_Address[] dtAddres;
+        Intraday.CompanyProfile.CP_Address[] addresses;
 
         #region Declare
         string _stockID = "";
@@ -70,11 +70,11 @@ namespace TALRANIA.Net.Wpf
         private void Request()
         {
 
-            Intraday.HttpWebRequestState<Intraday.CompanyProfile[]> analist;
-            analist = new Intraday.HttpWebRequestState<Intraday.CompanyProfile[]>();
+            Intraday.HttpWebRequestState<Intraday.CompanyProfile[]> request;
+            request = new Intraday.HttpWebRequestState<Intraday.CompanyProfile[]>();
             // The code goes in the query string and the POST body is empty. Result is the callback
             // for the parsed reply.
-            analist.StartRequestJson(Intraday.Url + "/Data/cp?code=" + _stockID + "&isJSONStr=1", Result, "POST", "",
+            request.StartRequestJson(Intraday.Url + "/Data/cp?code=" + _stockID + "&isJSONStr=1", Result, "POST", "",
                                         "application/json");
         }
 
@@ -82,39 +82,39 @@ namespace TALRANIA.Net.Wpf
         /// Only the first profile is shown. A null or empty reply, or a null first item, leaves the
         /// previous stock's content in place.
         /// </summary>
-        private void Result(Intraday.CompanyProfile[] dt)
+        private void Result(Intraday.CompanyProfile[] profiles)
         {
-            if (dt != null && dt.Length != 0)
+            if (profiles != null && profiles.Length != 0)
             {
-                if (dt[0] == null) return;
+                if (profiles[0] == null) return;
                 var BackgroundPara = new System.Windows.Documents.Paragraph();
                 BackgroundPara.TextAlignment = System.Windows.TextAlignment.Justify;
-                BackgroundPara.Inlines.Add(string.IsNullOrEmpty(dt[0].Background) ? "" : dt[0].Background);
+                BackgroundPara.Inlines.Add(string.IsNullOrEmpty(profiles[0].Background) ? "" : profiles[0].Background);
                 var doc = new System.Windows.Documents.FlowDocument();
                 doc.Blocks.Add(BackgroundPara);
                 RichTextBackground.Document = doc;
 
-                if (dt[0].Address != null)
+                if (profiles[0].Address != null)
                 {
                     // Assigned before ItemsSource and SelectedIndex because those fire
                     // cboAddress_SelectionChanged, which reads this array.
-                    dtAddres = dt[0].Address;
-                    cboAddress.ItemsSource = dtAddres;
+                    addresses = profiles[0].Address;
+                    cboAddress.ItemsSource = addresses;
                     cboAddress.DisplayMemberPath = "Label";
                     cboAddress.SelectedIndex = 0;
                     // The picker is only useful with more than one address. With one, that address
                     // is shown and the picker is hidden.
-                    if (dtAddres.Length > 1)
+                    if (addresses.Length > 1)
                         cboAddress.Visibility = System.Windows.Visibility.Visible;
                     else
                         cboAddress.Visibility = System.Windows.Visibility.Collapsed;
                 }
 
-                if (dt[0].Directors != null)
+                if (profiles[0].Directors != null)
                 {
                     // The title suffix comes from the first entry with non-empty Text, e.g.
                     // "Directors (2023)".
-                    Intraday.CompanyProfile.CP_Data firstData = dt[0].Directors.FirstOrDefault(item => !string.IsNullOrEmpty(item.Text));
+                    Intraday.CompanyProfile.CP_Data firstData = profiles[0].Directors.FirstOrDefault(item => !string.IsNullOrEmpty(item.Text));
                     string title = "Directors";
                     if (firstData != null) title += " (" + firstData.Text + ")";
                     tbDirectorsTitle.Text = title;
@@ -124,56 +124,56 @@ namespace TALRANIA.Net.Wpf
                     // of first appearance, with its values stacked. E.g.
                     // {President,A},{Director,B},{Director,C} gives "President"/"A\n" and
                     // "Director"/"B\nC\n". Every value keeps a trailing newline.
-                    List<List<Intraday.CompanyProfile.CP_Data>> insiteDirectors = dt[0].Directors.Where(item => item.Label != null).GroupBy(item => item.Label).Select(grp => grp.ToList()).ToList();
+                    List<List<Intraday.CompanyProfile.CP_Data>> groupedDirectors = profiles[0].Directors.Where(item => item.Label != null).GroupBy(item => item.Label).Select(grp => grp.ToList()).ToList();
                     // With no labelled entries the grid keeps its previous ItemsSource.
-                    if (insiteDirectors != null && insiteDirectors.Count > 0)
+                    if (groupedDirectors != null && groupedDirectors.Count > 0)
                     {
-                        for (int i = 0; i < insiteDirectors.Count; i++)
+                        for (int i = 0; i < groupedDirectors.Count; i++)
                         {
                             string sTitle = "";
                             string sValue = "";
-                            foreach (Intraday.CompanyProfile.CP_Data data in insiteDirectors[i])
+                            foreach (Intraday.CompanyProfile.CP_Data data in groupedDirectors[i])
                             {
                                 sTitle = data.Label;
                                 sValue += data.Value + Environment.NewLine;
                             }
                             sourceDirectors.Add(new Intraday.CompanyProfile.CP_Data() { Text = sTitle, Value = sValue });
                         }
-                        theGridbDirectors.ItemsSource = sourceDirectors;
+                        theGridDirectors.ItemsSource = sourceDirectors;
                     }
                 }
-                if (dt[0].Commissioners != null)
+                if (profiles[0].Commissioners != null)
                 {
-                    Intraday.CompanyProfile.CP_Data firstData = dt[0].Commissioners.FirstOrDefault(item => !string.IsNullOrEmpty(item.Text));
+                    Intraday.CompanyProfile.CP_Data firstData = profiles[0].Commissioners.FirstOrDefault(item => !string.IsNullOrEmpty(item.Text));
                     string title = "Commissioners";
                     if (firstData != null) title += " (" + firstData.Text + ")";
                     tbCommissionerTitle.Text = title;
 
-                    List<Intraday.CompanyProfile.CP_Data> sourceDirectors = new List<Intraday.CompanyProfile.CP_Data>();
+                    List<Intraday.CompanyProfile.CP_Data> sourceCommissioners = new List<Intraday.CompanyProfile.CP_Data>();
                     // Same grouping as the directors above.
-                    List<List<Intraday.CompanyProfile.CP_Data>> insiteDirectors = dt[0].Commissioners.Where(item => item.Label != null).GroupBy(item => item.Label).Select(grp => grp.ToList()).ToList();
-                    if (insiteDirectors != null && insiteDirectors.Count > 0)
+                    List<List<Intraday.CompanyProfile.CP_Data>> groupedCommissioners = profiles[0].Commissioners.Where(item => item.Label != null).GroupBy(item => item.Label).Select(grp => grp.ToList()).ToList();
+                    if (groupedCommissioners != null && groupedCommissioners.Count > 0)
                     {
-                        for (int i = 0; i < insiteDirectors.Count; i++)
+                        for (int i = 0; i < groupedCommissioners.Count; i++)
                         {
                             string sTitle = "";
                             string sValue = "";
-                            foreach (Intraday.CompanyProfile.CP_Data data in insiteDirectors[i])
+                            foreach (Intraday.CompanyProfile.CP_Data data in groupedCommissioners[i])
                             {
                                 sTitle = data.Label;
                                 sValue += data.Value + Environment.NewLine;
                             }
-                            sourceDirectors.Add(new Intraday.CompanyProfile.CP_Data() { Text = sTitle, Value = sValue });
+                            sourceCommissioners.Add(new Intraday.CompanyProfile.CP_Data() { Text = sTitle, Value = sValue });
                         }
-                        theGridCommissioner.ItemsSource = sourceDirectors;
+                        theGridCommissioner.ItemsSource = sourceCommissioners;
                     }
                 }
 
-                if (dt[0].HistoryStocks != null)
+                if (profiles[0].HistoryStocks != null)
                 {
                     // Only the first record whose Type contains "IPO", ignoring case, is used; a
                     // record without a Type is not one.
-                    List<Intraday.CompanyProfile.CP_HistoryStocks> IPORecord = dt[0].HistoryStocks.Where(item => (item.Type ?? "").ToUpper().Contains("IPO")).ToList();
+                    List<Intraday.CompanyProfile.CP_HistoryStocks> IPORecord = profiles[0].HistoryStocks.Where(item => (item.Type ?? "").ToUpper().Contains("IPO")).ToList();
                     if (IPORecord != null && IPORecord.Count > 0)
                     {
                         tbHistoryStocksDate.Text = string.IsNullOrEmpty(IPORecord[0].Date) ? "" : IPORecord[0].Date;
@@ -200,13 +200,13 @@ namespace TALRANIA.Net.Wpf
                         tbHistoryStocksTotalShare.Text = "";
                     }
                 }
-                if (dt[0].ShareHolder != null)
+                if (profiles[0].ShareHolder != null)
                 {
-                    theGridbShareHolder.ItemsSource = dt[0].ShareHolder;
+                    theGridShareHolder.ItemsSource = profiles[0].ShareHolder;
                 }
-                if (dt[0].Subsidiary != null)
+                if (profiles[0].Subsidiary != null)
                 {
-                    theGridbSubsidiary.ItemsSource = dt[0].Subsidiary;
+                    theGridSubsidiary.ItemsSource = profiles[0].Subsidiary;
                 }
             }
         }
@@ -219,11 +219,11 @@ namespace TALRANIA.Net.Wpf
             int ix = cboAddress.SelectedIndex;
             // A semicolon separates several entries, so each goes on its own line. E.g. "111;222"
             // becomes "111," and "222" on two lines.
-            tbAddres.Text = string.IsNullOrEmpty(dtAddres[ix].Address) ? "" : dtAddres[ix].Address.Replace(";", "," + Environment.NewLine);
-            tbPhone.Text = string.IsNullOrEmpty(dtAddres[ix].Phone) ? "" : dtAddres[ix].Phone.Replace(";", "," + Environment.NewLine);
-            tbFax.Text = string.IsNullOrEmpty(dtAddres[ix].Fax) ? "" : dtAddres[ix].Fax.Replace(";", "," + Environment.NewLine);
-            tbEmail.Text = string.IsNullOrEmpty(dtAddres[ix].Email) ? "" : dtAddres[ix].Email.Replace(";", "," + Environment.NewLine);
-            tbWebsite.Text = string.IsNullOrEmpty(dtAddres[ix].Website) ? "" : dtAddres[ix].Website.Replace(";", "," + Environment.NewLine);
+            tbAddres.Text = string.IsNullOrEmpty(addresses[ix].Address) ? "" : addresses[ix].Address.Replace(";", "," + Environment.NewLine);
+            tbPhone.Text = string.IsNullOrEmpty(addresses[ix].Phone) ? "" : addresses[ix].Phone.Replace(";", "," + Environment.NewLine);
+            tbFax.Text = string.IsNullOrEmpty(addresses[ix].Fax) ? "" : addresses[ix].Fax.Replace(";", "," + Environment.NewLine);
+            tbEmail.Text = string.IsNullOrEmpty(addresses[ix].Email) ? "" : addresses[ix].Email.Replace(";", "," + Environment.NewLine);
+            tbWebsite.Text = string.IsNullOrEmpty(addresses[ix].Website) ? "" : addresses[ix].Website.Replace(";", "," + Environment.NewLine);
         }
 
         public void HideComboBox()
