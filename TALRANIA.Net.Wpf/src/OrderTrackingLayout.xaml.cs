@@ -12,7 +12,7 @@ namespace TALRANIA.Net.Wpf {
     /// Interaction logic for OrderTrackingLayout.xaml
     /// </summary>
     public partial class OrderTrackingLayout : UserControl {
-        private ObservableCollection<ListOrder> dt = new ObservableCollection<ListOrder>();
+        private ObservableCollection<ListOrder> trackedOrders = new ObservableCollection<ListOrder>();
         /// <summary>
         /// Runs parallel to cboOrder.Items. Both lists skip the same rows, so a combo index maps
         /// directly to a MarketOrderID.
@@ -52,7 +52,7 @@ namespace TALRANIA.Net.Wpf {
                 else
                     res = Intraday.WebConsole_GetOrderTrack(MarketOrderID, "", "", "");
 
-                dt.Clear();
+                trackedOrders.Clear();
                 if (res != null) {
                     // The lot size comes from the Stock argument, or from the reply's stock when an
                     // order is tracked by its market order ID. If it is zero or less, ListOrder
@@ -87,10 +87,10 @@ namespace TALRANIA.Net.Wpf {
                             lo.investorType = "X";
 
                         idx++;
-                        dt.Add(lo);
+                        trackedOrders.Add(lo);
                     }
                 }
-                theGrid.ItemsSource = dt;
+                theGrid.ItemsSource = trackedOrders;
             } catch { }
         }
 
@@ -108,11 +108,11 @@ namespace TALRANIA.Net.Wpf {
             cboSide.Items.Add("Buy (Bid)");
             cboSide.Items.Add("Sell (Offer)");
 
-            foreach (Data.S21DSet.OrderRow dt in App.DSetTALRANIA.Order) {
-                if (dt.MarketOrderID == "0") // skip own-generated orderID
+            foreach (Data.S21DSet.OrderRow orderRow in App.DSetTALRANIA.Order) {
+                if (orderRow.MarketOrderID == "0") // skip own-generated orderID
                     continue;
-                ListIDX_ID.Add(dt.MarketOrderID);
-                cboOrder.Items.Add(dt.MarketOrderID);
+                ListIDX_ID.Add(orderRow.MarketOrderID);
+                cboOrder.Items.Add(orderRow.MarketOrderID);
             }
 
             App.OrderTrack++;
