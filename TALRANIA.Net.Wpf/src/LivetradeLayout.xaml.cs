@@ -139,7 +139,7 @@ namespace TALRANIA.Net.Wpf
                     { 
                         if (!ListStock.Contains(e.FrameData[i].Code)) continue;
                     }
-                    double lots = App.GetStockLotSize(e.FrameData[i].Code);
+                    double lotSize = App.GetStockLotSize(e.FrameData[i].Code);
                     double close = App.GetClosePrice(e.FrameData[i].Code);
 
                     // The highlight is cleared from the previous row before the new row takes it,
@@ -150,7 +150,7 @@ namespace TALRANIA.Net.Wpf
                     dt.Rows[Count]["Price"] = App.doubletryparse(e.FrameData[i].TradeData.Price).ToString("N0");
                     // Volume is shown in lots. For example, a volume of 5000 with a lot size of
                     // 100 shows "50".
-                    dt.Rows[Count]["Lot"] = (App.doubletryparse(e.FrameData[i].TradeData.Volume) / lots).ToString("N0");
+                    dt.Rows[Count]["Lot"] = (App.doubletryparse(e.FrameData[i].TradeData.Volume) / lotSize).ToString("N0");
                     dt.Rows[Count]["BuySide"] = e.FrameData[i].TradeData.BuyerType;
                     dt.Rows[Count]["Buyer"] = e.FrameData[i].TradeData.Buyer;
                     dt.Rows[Count]["Seller"] = e.FrameData[i].TradeData.Seller;

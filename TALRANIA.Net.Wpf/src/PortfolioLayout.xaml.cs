@@ -104,60 +104,60 @@ namespace TALRANIA.Net.Wpf
         
         private void DisplayCash()
         {
-            var s = App.DSetTALRANIA.Client_Cash.FindByClientID(LastClientID);
-            if (s == null) return;
+            var cash = App.DSetTALRANIA.Client_Cash.FindByClientID(LastClientID);
+            if (cash == null) return;
             ARAP.Clear();
             ArAPItems x = new ArAPItems();
             x.ArAP = "AP";
-            x.T0 = s.APtoday;
-            x.T1 = s.APplus1;
-            x.T2 = s.APplus2;
+            x.T0 = cash.APtoday;
+            x.T1 = cash.APplus1;
+            x.T2 = cash.APplus2;
             ARAP.Add(x);
 
             x = new ArAPItems();
             x.ArAP = "AR";
-            x.T0 = s.ARtoday;
-            x.T1 = s.ARplus1;
-            x.T2 = s.ARplus2;
+            x.T0 = cash.ARtoday;
+            x.T1 = cash.ARplus1;
+            x.T2 = cash.ARplus2;
             ARAP.Add(x);
 
             x = new ArAPItems();
             x.ArAP = "Due";
             // Due is receivable minus payable for each day; a negative value means a net payment.
-            x.T0 = s.ARtoday - s.APtoday;
-            x.T1 = s.ARplus1 - s.APplus1;
-            x.T2 = s.ARplus2 - s.APplus2;
+            x.T0 = cash.ARtoday - cash.APtoday;
+            x.T1 = cash.ARplus1 - cash.APplus1;
+            x.T2 = cash.ARplus2 - cash.APplus2;
             ARAP.Add(x);
 
             x = new ArAPItems();
             x.ArAP = "BALANCE";
             // BALANCE is a running total: Deposit 100, AC 50, AR 30 and AP 10 today give 170 at
             // T+0; AP 40 and AR 0 at T+1 then give 130.
-            x.T0 = s.Deposit + s.AC + s.ARtoday - s.APtoday;
-            x.T1 = s.Deposit + s.AC + s.ARtoday - s.APtoday + s.ARplus1 - s.APplus1;
-            x.T2 = s.Deposit + s.AC + s.ARtoday - s.APtoday + s.ARplus1 - s.APplus1 + s.ARplus2 - s.APplus2;
+            x.T0 = cash.Deposit + cash.AC + cash.ARtoday - cash.APtoday;
+            x.T1 = cash.Deposit + cash.AC + cash.ARtoday - cash.APtoday + cash.ARplus1 - cash.APplus1;
+            x.T2 = cash.Deposit + cash.AC + cash.ARtoday - cash.APtoday + cash.ARplus1 - cash.APplus1 + cash.ARplus2 - cash.APplus2;
             ARAP.Add(x);
 
             theGrid.ItemsSource = ARAP;
 
-            tbCash.Text = (s.AC + s.Deposit).ToString("N0");
-            tbCash_T2.Text = (s.AC + s.Deposit + s.Sell - s.Buy).ToString("N0");
+            tbCash.Text = (cash.AC + cash.Deposit).ToString("N0");
+            tbCash_T2.Text = (cash.AC + cash.Deposit + cash.Sell - cash.Buy).ToString("N0");
 
 
         }
 
         private void CalculateEquity()
         {
-            double t = 0;
+            double marketValue = 0;
             foreach (var x in App.DSetTALRANIA.Client_Stock)
             {
                 if (x.ClientID.ToUpper() != LastClientID.ToUpper())
                     continue;
-                t += x.MarketVal;
+                marketValue += x.MarketVal;
             }
             // Reads the cash figure back from tbCash_T2, so DisplayCash must run first; if it
             // found no cash row, the previous client's text is used.
-            tbEquity.Text = (t + App.doubletryparse(tbCash_T2.Text)).ToString("N0");
+            tbEquity.Text = (marketValue + App.doubletryparse(tbCash_T2.Text)).ToString("N0");
         }
 
         private void DSetTALRANIA_OnClientPortfolioDetailData(object sender, ClientPorfolioDetailDataEventArgs e)
