@@ -18,9 +18,9 @@ namespace TALRANIA.Net.Wpf
         /// "B" and any unknown code keep the XAML defaults, title "BUY" in red. "AB" changes only
         /// the text and stays red.
         /// </summary>
-        public void SetMessage(string BuySell, string Stock, string Price, string orderLot, string ClientID)
+        public void SetMessage(string code, string Stock, string Price, string orderLot, string ClientID)
         {
-            switch (BuySell)
+            switch (code)
             {
                 case "B":
                     break;
