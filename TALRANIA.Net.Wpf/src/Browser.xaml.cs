@@ -24,7 +24,7 @@ namespace TALRANIA.Net.Wpf
             if (string.IsNullOrEmpty(url)) return;
             wbView.Source = new Uri(url);
             wbView.EnsureCoreWebView2Async();
-            // The Source assignment starts navigation. EnsureCoreWebView2Async is not awaited, so
+            // Assigning wbView.Source starts navigation. EnsureCoreWebView2Async is not awaited, so
             // the direct Navigate runs only if the core already exists, and its exceptions are
             // swallowed.
             if (wbView != null && wbView.CoreWebView2 != null)

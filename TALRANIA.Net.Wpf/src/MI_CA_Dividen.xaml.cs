@@ -3,8 +3,8 @@ using System.Windows;
 namespace TALRANIA.Net.Wpf
 {
     /// <summary>
-    /// The Corporate Action - Dividend window. The source names this screen but holds nothing of
-    /// what it shows and no request for its data, so it is a titled empty window.
+    /// The Corporate Action - Dividend window: a titled empty window, as the client holds nothing
+    /// of what it shows and no request for its data.
     /// </summary>
     public partial class MI_CA_Dividen : Window
     {

@@ -3,8 +3,8 @@ using System.Windows;
 namespace TALRANIA.Net.Wpf
 {
     /// <summary>
-    /// The Corporate Action - RUPS S window. The source names this screen but holds nothing of what
-    /// it shows and no request for its data, so it is a titled empty window.
+    /// The Corporate Action - RUPS S window: a titled empty window, as the client holds nothing of
+    /// what it shows and no request for its data.
     /// </summary>
     public partial class MI_CA_RupsS : Window
     {
