@@ -86,14 +86,14 @@ namespace TALRANIA.Net.Wpf
 
         private void CellClick(object sender, MouseButtonEventArgs e)
         {
-            var c = sender as DataGridCell;
-            if (c == null) return;
+            var cell = sender as DataGridCell;
+            if (cell == null) return;
             // Only the part between the first and second ':' is used; without a ':' App.StockID is
             // unchanged.
-            string tgt = c.ToString();
-            var x = tgt.Split(':');
-            if (x.Length > 1)
-                App.StockID = x[1].Trim();
+            string tgt = cell.ToString();
+            var parts = tgt.Split(':');
+            if (parts.Length > 1)
+                App.StockID = parts[1].Trim();
         }
     }
 }

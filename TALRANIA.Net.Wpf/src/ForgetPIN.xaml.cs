@@ -26,12 +26,12 @@ namespace TALRANIA.Net.Wpf
             long pintimestamp = ConvertToTimestamp();
             string uid = App.DSetTALRANIA.LoginData.UserId;
             SHA1 sha1 = SHA1.Create();
-            byte[] shavalue = System.Text.Encoding.UTF8.GetBytes(uid + "<PIN_HASH_SALT>" + pintimestamp.ToString());
-            byte[] bright = sha1.ComputeHash(shavalue);
+            byte[] hashInput = System.Text.Encoding.UTF8.GetBytes(uid + "<PIN_HASH_SALT>" + pintimestamp.ToString());
+            byte[] hash = sha1.ComputeHash(hashInput);
             StringBuilder sb = new StringBuilder();
-            for (int i = 0; i < bright.Length; i++)
+            for (int i = 0; i < hash.Length; i++)
             {
-                sb.Append(bright[i].ToString("x2"));
+                sb.Append(hash[i].ToString("x2"));
             }
             wbView.Navigate("https://portal.example/hint/ForgetPIN.aspx?uid=" + uid + "&ep=" + pintimestamp.ToString() + "&dg=" + sb.ToString());
         }
