@@ -90,8 +90,7 @@ namespace TALRANIA.Net.Wpf
             if (cell == null) return;
             // Only the part between the first and second ':' is used; without a ':' App.StockID is
             // unchanged.
-            string tgt = cell.ToString();
-            var parts = tgt.Split(':');
+            var parts = cell.ToString().Split(':');
             if (parts.Length > 1)
                 App.StockID = parts[1].Trim();
         }

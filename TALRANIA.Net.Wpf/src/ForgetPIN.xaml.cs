@@ -39,9 +39,8 @@ namespace TALRANIA.Net.Wpf
         private long ConvertToTimestamp()
         {
             var startDate = new DateTime(1970, 1, 1, 0, 0, 0);
-            DateTime dt = DateTime.UtcNow;
 
-            return (long)(dt - startDate).TotalSeconds;
+            return (long)(DateTime.UtcNow - startDate).TotalSeconds;
         }
     }
 }
