@@ -1193,12 +1193,12 @@ namespace TALRANIA.ProtocolFraming.IqpFraming{
         /// </summary>
         public string CreateFrame(IFramingData frameData)
         {
-            SubsQuoteFrameData subsQuoteframedata = (SubsQuoteFrameData)frameData ;
+            SubsQuoteFrameData subsquoteframedata = (SubsQuoteFrameData)frameData ;
             String frameToSend = "IQP|7";
             frameToSend += "|";
-            frameToSend += subsQuoteframedata.QuoteId;
+            frameToSend += subsquoteframedata.QuoteId;
             frameToSend += "|";
-            frameToSend += subsQuoteframedata.Status;
+            frameToSend += subsquoteframedata.Status;
             frameToSend += "\r\n";
 
             return frameToSend;

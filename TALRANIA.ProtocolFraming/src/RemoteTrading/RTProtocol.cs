@@ -5,7 +5,7 @@ namespace TALRANIA.ProtocolFraming.RemoteTrading
 {
     /// <summary>
     /// The remote-trading packets: each packet type number with its field order and the typed
-    /// class a received frame becomes. Client and test server both frame through this table.
+    /// class a received frame becomes. Client and server both frame through this table.
     /// Lists come as one frame per row, then an RTListEnd naming the row packet type.
     /// </summary>
     public static class RTProtocol
